@@ -1,0 +1,12 @@
+namespace Core.Network
+{
+    public interface Iloading
+    {
+        /// <summary>
+        /// Called at request start, on retry error, and at finish.
+        /// </summary>
+        void OnAPIRequestStart();
+        void OnAPIRequestRetryError();
+        void OnAPIRequestFinish();
+    }
+}
