@@ -1,5 +1,4 @@
 using System.Collections;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;
 using CielaSpike;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Collections.Generic;
 using common;
-using common.Value;
+using static common.Value;
 
 /// <summary>
 /// Holds all persistent game state and writes it to one binary file whose field order must match

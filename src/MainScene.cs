@@ -623,14 +623,14 @@ public class MainScene : SceneBase
                         m_Actiton[m_TurnNumber] = false;
 
                         // The human going out plays the cut-in for that place. CUT_IN values from
-                        // WINNER onward are laid out in clear order, so WINNER + 0 is first place
-                        // and WINNER + 2 is third.
+                        // RANK1 onward are laid out in clear order, so RANK1 + 0 is first place
+                        // and RANK1 + 2 is third.
                         if (m_TurnNumber <= 0)
                         {
                             SingletonBase<GameManager>.instance.PLAYER_CLEAR = true;
 
                             SingletonBase<EffectManager>.instance.SetRosePetal(false);
-                            int num = ((int)EffectManager.CUT_IN.WINNER) + m_ClearOrder;
+                            int num = ((int)EffectManager.CUT_IN.RANK1) + m_ClearOrder;
                             SingletonBase<EffectManager>.instance.CreateEffect((EffectManager.CUT_IN)num);
                             m_NextState = GAME_STATE.TURN_UPDATE;
                             m_GameState = GAME_STATE.EFFECT;
@@ -701,11 +701,11 @@ public class MainScene : SceneBase
                     //データの保存
                     Save();
 
-                    // The human finished last: the last-place cut-in (WINNER + 3) plays before the
+                    // The human finished last: the last-place cut-in (RANK1 + 3) plays before the
                     // result screen opens.
                     if (m_ClearOrder >= 3 && m_TurnNumber <= 0)
                     {
-                        int num = ((int)EffectManager.CUT_IN.WINNER) + m_ClearOrder;
+                        int num = ((int)EffectManager.CUT_IN.RANK1) + m_ClearOrder;
                         SingletonBase<EffectManager>.instance.CreateEffect((EffectManager.CUT_IN)num);
                         m_NextState = GAME_STATE.RESULT;
                         m_GameState = GAME_STATE.EFFECT;

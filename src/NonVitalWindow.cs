@@ -72,10 +72,10 @@ public class NonVitalWindow : MonoBehaviour {
 	private readonly string m_point_title = "~VIP使用~";
 	private readonly string m_point_show = "所持VIP :                         ";
 	/// <summary>
-	/// Built from C_SPEND_POINT, so the shown cost follows the value actually charged in
+	/// Built from stamina_cost, so the shown cost follows the value actually charged in
 	/// PushPointButton.
 	/// </summary>
-	private readonly string m_point_text = "所持VIPを消費して体力を回復しますか？\n( " + common.Value.C_SPEND_POINT.ToString() + "VIP消費します )";
+	private readonly string m_point_text = "所持VIPを消費して体力を回復しますか？\n( " + common.Value.stamina_cost.ToString() + "VIP消費します )";
 	private readonly string m_point_failed_title = "~VIPが足りません~";
 	#endregion
 
@@ -187,7 +187,7 @@ public class NonVitalWindow : MonoBehaviour {
 		if(SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.SE_PLAY)){
 			Core.Base.MonoSingleton<Core.Sound.SoundManager>.instance.PlaySE(SoundTable.eSE.OptionTouch);
 		}
-		// First press switches to the currency page; second press either charges C_SPEND_POINT or
+		// First press switches to the currency page; second press either charges stamina_cost or
 		// shows the shortfall; from FAILED it opens the offer wall.
 		if(m_State == STATE.NONE){
 			WindowBase window = _object_prefab[(int)OBJECT.WINDOW].GetComponent<WindowBase>(); 
@@ -203,11 +203,11 @@ public class NonVitalWindow : MonoBehaviour {
 			window.ACTIVE = true;			 
 			StartCoroutine(window.Scaling(false));
 			// The balance check and the charge happen together on the second press, so the cost is
-			// never charged when MY_POINT is below C_SPEND_POINT.
-			if(SingletonBase<GameManager>.instance.MY_POINT < common.Value.C_SPEND_POINT){
+			// never charged when MY_POINT is below stamina_cost.
+			if(SingletonBase<GameManager>.instance.MY_POINT < common.Value.stamina_cost){
 				StartCoroutine(PointWindowReset(RESET.FAILED,m_point_failed_title));
 			}else{
-				SingletonBase<GameManager>.instance.SpendPoint(common.Value.C_SPEND_POINT);
+				SingletonBase<GameManager>.instance.SpendPoint(common.Value.stamina_cost);
 				StartCoroutine(PointWindowReset(RESET.SUCCESS,m_success_title));
 			}
 		}else if(m_State == STATE.FAILED){

@@ -185,7 +185,7 @@ public class Result : RectTransformBase
         EffectManager.instance.SetRosePetal(false);
 
         //1位の場合、gachaをPLAYする
-        if (player_rank <= (int)common.Value.RANK.ONE)
+        if (player_rank <= (int)common.Value.RANK.DAIHUCOU)
         {
             if (GameManager.instance.GetRuleFlag(GameManager.eRULE.SE_PLAY))
             {
@@ -229,7 +229,7 @@ public class Result : RectTransformBase
             StartCoroutine(m_ResultFrame[i].AnimationStart());
         }
 
-        iTweenCommon.MoveTo(m_Rect, Vector3.zero, _move_interval, iTween.EaseType.easeOutSine);
+        iTweenCommon.MoveTo(m_Rect, Vector3.zero, _move_interval, iTween.EaseType.easeOutSine, true);
         // Waits for the slide tween to finish before fading in.
         yield return new WaitForSeconds(_move_interval);
 

@@ -176,9 +176,9 @@ public class ResultFrame : RectTransformBase
             {
                 if (rank < common.Value.RANK.NUM)
                 {
-                    // Only ranks below FOUR score; the score is read from ranking_score at the
+                    // Only ranks below DAIHINMIN score; the score is read from ranking_score at the
                     // rank index.
-                    if (rank < common.Value.RANK.FOUR)
+                    if (rank < common.Value.RANK.DAIHINMIN)
                     {
                         m_Text = (Instantiate(_get_point_text) as GameObject).GetComponent<GetPointText>();
                         m_Text.transform.SetParent(transform);
@@ -196,7 +196,7 @@ public class ResultFrame : RectTransformBase
         // Portraits exist only for ids below NUM-1; the rest get no sprite and a clear face.
         if (id < common.Value.CHARACTER.NUM - 1)
         {
-            load_count = (int)common.Atlas.eIMAGE_RESOURCES.CHARACTER_PORTLAIT_FIRST + (int)id;
+            load_count = (int)Core.ResourcesCore.ResourcesTable.eResourcePath.UIResourcesFaceHaruse + (int)id;
             _image_prefab[(int)IMAGE.FACE].sprite = common.Mathe.Load(load_count);
         }
         else
@@ -204,8 +204,8 @@ public class ResultFrame : RectTransformBase
             _image_prefab[(int)IMAGE.FACE].sprite = null;
             _image_prefab[(int)IMAGE.FACE].color = common.Value.clear_color;
         }
-        // The rank sprite index is RESULT_FIRST plus the rank.
-        load_count = (int)common.Atlas.eIMAGE_RESOURCES.RESULT_FIRST + (int)rank;
+        // The rank sprite index is RankDihugou plus the rank.
+        load_count = (int)Core.ResourcesCore.ResourcesTable.eResourcePath.RankDihugou + (int)rank;
         _image_prefab[(int)IMAGE.RANK].sprite = common.Mathe.Load(load_count);
 
     }
@@ -217,7 +217,7 @@ public class ResultFrame : RectTransformBase
     {
         m_Active = true;
 
-        iTweenCommon.MoveTo(m_Rect, m_EndPosition, m_MoveInterval, iTween.EaseType.easeOutSine);
+        iTweenCommon.MoveTo(m_Rect, m_EndPosition, m_MoveInterval, iTween.EaseType.easeOutSine, true);
 
         // The point text animates only after the move time has passed.
         yield return new WaitForSeconds(m_MoveInterval);

@@ -128,7 +128,7 @@ public class Rule : MonoBehaviour
         if (GameManager.instance.PLAYER_CLEAR) { return; }
         if (MainScene.m_TurnNumber <= 0) return;
 
-        if (EffectManager.instance.CreateMessage(Message.MessageText.STATUS_PATTERN.EXTRA, MainScene.m_Player[MainScene.m_TurnNumber].PLAYER_INFO.character_id))
+        if (EffectManager.instance.CreateMessage(Message.MessageText.STATUS_PATTERN.EXTRA, MainScene.m_Player[MainScene.m_TurnNumber].PLAYER_INFO.character_id, false))
         {
             MainScene.m_GameState = MainScene.GAME_STATE.MESSAGE;
             MainScene.m_NextState = MainScene.GAME_STATE.EFFECT;

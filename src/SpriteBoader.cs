@@ -50,7 +50,7 @@ public class SpriteBoader : MonoBehaviour
 	void Update()
 	{
 		//シーンを引っ張ってきます
-		SceneBase scene = Core.Base.CachedMonoSingleton<Core.Scene.SceneManager>.instance.getNowScene();
+		SceneBase scene = Core.Base.CachedMonoSingleton<SceneManager>.instance.getNowScene();
 
 		//nullだったら終わり
 		if (scene == null)
@@ -61,7 +61,7 @@ public class SpriteBoader : MonoBehaviour
 		//もしnullだったら入手
 		if (CanvasRec == null)
 		{
-			CanvasRec = Core.Base.CachedMonoSingleton<Core.Scene.SceneManager>.instance.getNowScene().UI.FindChild("Canvas").GetComponent<RectTransform>();
+			CanvasRec = Core.Base.CachedMonoSingleton<SceneManager>.instance.getNowScene().UI.FindChild("Canvas").GetComponent<RectTransform>();
 			//もしnullだったら失敗
 			if (CanvasRec == null)
 			{

@@ -38,7 +38,7 @@ public class SpriteSizeToCam : MonoBehaviour
 	public void SetImageSize()
 	{
 		//シーンを引っ張ってきます
-		SceneBase scene = Core.Base.CachedMonoSingleton<Core.Scene.SceneManager>.instance.getNowScene();
+		SceneBase scene = Core.Base.CachedMonoSingleton<SceneManager>.instance.getNowScene();
 
 		//nullだったら終わり
 		if (scene == null)
@@ -49,7 +49,7 @@ public class SpriteSizeToCam : MonoBehaviour
 		//もしnullだったら入手
 		if (CanvasRec == null)
 		{
-			CanvasRec = Core.Base.CachedMonoSingleton<Core.Scene.SceneManager>.instance.getNowScene().UI.FindChild("Canvas").GetComponent<RectTransform>();
+			CanvasRec = Core.Base.CachedMonoSingleton<SceneManager>.instance.getNowScene().UI.FindChild("Canvas").GetComponent<RectTransform>();
 			//もしnullだったら失敗
 			if (CanvasRec == null)
 			{

@@ -3,7 +3,7 @@ using System.Collections;
 using CielaSpike;
 using Core.Sound;
 using Core.Base;
-using SceneList;
+using static SceneList;
 using Core.Scene;
 using common;
 

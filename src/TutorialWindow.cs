@@ -20,7 +20,7 @@ public class TutorialWindow : MenuBase {
 
     #region --- プレハブ
     public Button[] _button_prefab;
-    public Text     _page_prefab;
+    public UnityEngine.UI.Text     _page_prefab;
     public TutorialPage[] _tutorial_page;
 
 	#endregion //--- プレハブ

@@ -1,5 +1,5 @@
 using UnityEngine;
-using common.Value;
+using static common.Value;
 using Core.ResourcesCore;
 
 namespace common{

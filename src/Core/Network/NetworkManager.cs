@@ -1,13 +1,9 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using System.Collections;
 using System.Collections.Generic;
 using Core.Base;
-using Core.Encrypt;
 using System;
 using LitJson;
-using Core.OK;
-using Core.Debug;
 
 /// <summary>
 /// アプリケーション通信関連

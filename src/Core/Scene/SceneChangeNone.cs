@@ -1,7 +1,6 @@
 namespace Core.Scene
 {
 	using UnityEngine;
-	using DG.Tweening;
 	using UnityEngine.UI;
 
 	/// <summary>

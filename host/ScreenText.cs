@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// The screen as text: every active object that shows something (a text, an image, a button), under
+	/// the objects that hold it, then what the device and its services are doing.
+	/// </summary>
+	internal static class ScreenText
+	{
+		internal static string Print(GameObject from)
+		{
+			var sb = new StringBuilder();
+			IEnumerable<GameObject> roots = from != null ? new[] { from } : Engine.Roots().Where(r => r.m_ActiveSelf);
+			foreach (GameObject r in roots) Node(r.transform, 0, sb);
+			if (from == null) Device(sb);
+			return sb.ToString();
+		}
+
+		/// <summary>Prints the subtree; returns false when nothing in it shows.</summary>
+		static bool Node(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.m_ActiveSelf || t.m_Destroyed) return false;
+			string what = Describe(t.gameObject);
+			var inner = new StringBuilder();
+			foreach (Transform c in t.m_Children.ToArray()) Node(c, depth + 1, inner);
+			if (what == null && inner.Length == 0) return false;
+			sb.Append(' ', depth * 2).Append(t.gameObject.name);
+			if (what != null) sb.Append("  ").Append(what);
+			sb.Append('\n').Append(inner);
+			return true;
+		}
+
+		static string Describe(GameObject go)
+		{
+			var parts = new List<string>();
+			var text = go.GetComponent<UnityEngine.UI.Text>();
+			if (text != null && !string.IsNullOrEmpty(text.text) && Alpha(text) > 0.01f) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
+			var field = go.GetComponent<InputField>();
+			if (field != null) parts.Add("[input \"" + field.text + "\"]");
+			var img = go.GetComponent<Image>();
+			if (img != null && img.enabled && Alpha(img) > 0.01f)
+			{
+				string s = "<" + (img.sprite != null ? img.sprite.name : "blank") + ">";
+				if (Alpha(img) < 0.99f) s += " alpha " + Alpha(img).ToString("0.00", CultureInfo.InvariantCulture);
+				if (img.fillAmount < 0.999f) s += " fill " + img.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+				parts.Add(s);
+			}
+			var button = go.GetComponent<Button>();
+			if (button != null && button.enabled) parts.Add(button.interactable ? "[button]" : "[button, off]");
+			return parts.Count == 0 ? null : string.Join(" ", parts);
+		}
+
+		static float Alpha(Graphic g) { return g.color.a * g.m_RenderAlpha; }
+
+		static void Device(StringBuilder sb)
+		{
+			foreach (GameObject go in Engine.SceneObjects(true))
+				foreach (AudioSource src in go.m_Components.OfType<AudioSource>())
+					if (src.isPlaying && src.clip != null)
+						sb.Append("sound: ").Append(src.clip.name).Append(src.loop ? " (loop)" : "").Append(" volume ")
+							.Append(src.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
+			foreach (string url in Application.openedURLs) sb.Append("opened URL: ").Append(url).Append('\n');
+			sb.Append("screen: ").Append(Screen.width).Append('x').Append(Screen.height).Append('\n');
+		}
+	}
+}
