@@ -66,6 +66,10 @@ namespace Host
 						sb.Append("sound: ").Append(src.clip.name).Append(src.loop ? " (loop)" : "").Append(" volume ")
 							.Append(src.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
 			foreach (string url in Application.openedURLs) sb.Append("opened URL: ").Append(url).Append('\n');
+			foreach (AndroidDevice.Notice n in AndroidDevice.notices)
+				sb.Append("notice scheduled in ").Append(n.seconds).Append(" s: ").Append(n.title).Append(" / ").Append(n.text).Append('\n');
+			if (AndroidDevice.immersive) sb.Append("navigation bar hidden\n");
+			sb.Append(TapjoyUnity.Tapjoy.Describe()).Append('\n');
 			sb.Append("screen: ").Append(Screen.width).Append('x').Append(Screen.height).Append('\n');
 		}
 	}
