@@ -13,7 +13,7 @@ namespace Host
 		internal static void Build()
 		{
 			Load(AppManagerObject(), Node<SceneManager>("SceneManager", null).gameObject, GameManagerObject(),
-				Root<Logo>("00_Logo").gameObject);
+				UIManagerScene.Build(), Root<Logo>("00_Logo").gameObject);
 		}
 
 		/// <summary>A scene root as SceneManager finds it: tagged, with UI/Canvas and GameMain.</summary>
@@ -94,6 +94,8 @@ namespace Host
 			manager._timer = timer;
 			manager._amount_window = amountWindow;
 			manager._tapjoy_manager = tapjoy;
+			// A serialized [Serializable] field is never null in a loaded scene; loading a save fills it.
+			Set(manager, "m_PlayerData", new GameManager.SaveData(common.Value.RANK.NONE, common.Value.CHARACTER.PLAYER, 0));
 			return gm;
 		}
 	}

@@ -26,7 +26,9 @@ namespace Host
 		static bool Node(Transform t, int depth, StringBuilder sb)
 		{
 			if (!t.gameObject.m_ActiveSelf || t.m_Destroyed) return false;
-			string what = Describe(t.gameObject);
+			// Scaled to nothing (a window closed or not yet grown): not on the screen.
+			if (t.m_LocalScale.x == 0 || t.m_LocalScale.y == 0) return false;
+			string what = OffScreen(t) ? null : Describe(t.gameObject);
 			var inner = new StringBuilder();
 			foreach (Transform c in t.m_Children.ToArray()) Node(c, depth + 1, inner);
 			if (what == null && inner.Length == 0) return false;
@@ -34,6 +36,19 @@ namespace Host
 			if (what != null) sb.Append("  ").Append(what);
 			sb.Append('\n').Append(inner);
 			return true;
+		}
+
+		/// <summary>Whether the object's rect lies wholly beyond an edge of the screen (a button slid away).</summary>
+		static bool OffScreen(Transform t)
+		{
+			var rt = t as RectTransform;
+			Vector2? p = UnityEngine.EventSystems.PointerInput.ScreenPointOf(t.gameObject);
+			if (rt == null || p == null) return false;
+			float scale = 1, a = t.eulerAngles.z * Mathf.Deg2Rad;
+			for (Transform s = t; s != null; s = s.parent) scale *= System.Math.Abs(s.m_LocalScale.x);
+			float x = rt.sizeDelta.x * scale * 0.5f, y = rt.sizeDelta.y * scale * 0.5f;
+			float w = System.Math.Abs(x * Mathf.Cos(a)) + System.Math.Abs(y * Mathf.Sin(a)), h = System.Math.Abs(x * Mathf.Sin(a)) + System.Math.Abs(y * Mathf.Cos(a));
+			return p.Value.x + w < 0 || p.Value.x - w > Screen.width || p.Value.y + h < 0 || p.Value.y - h > Screen.height;
 		}
 
 		static string Describe(GameObject go)

@@ -18,7 +18,8 @@ namespace Host
   wait SECONDS            let the game run (game time)
   frames N                run N frames
   screen [PATH]           print what is on the screen (the active objects, their texts and images)
-  tap PATH                touch and release the object at PATH (a path from a scene root, or a name)
+  tap PATH                touch and release the object at PATH (a path from a scene root, or a name;
+                          NAME#N is the Nth object of that name under its parent)
   tapat X Y               touch and release the screen point (pixels, origin bottom left)
   drag PATH DX DY         touch the object, move by (DX, DY) pixels, release
   dragto PATH PATH2       touch the first object, move onto the second, release
@@ -79,7 +80,7 @@ namespace Host
 					Engine.Step();
 					return "";
 				case "background": Broadcast("OnApplicationPause", true); Broadcast("OnApplicationFocus", false); Engine.Step(); return "";
-				case "foreground": Broadcast("OnApplicationFocus", true); Broadcast("OnApplicationPause", false); Engine.Step(); return "";
+				case "foreground": Broadcast("OnApplicationPause", false); Broadcast("OnApplicationFocus", true); Engine.Step(); return "";
 				case "video": TapjoyUnity.Tapjoy.FinishVideo(a[1] == "finish"); Engine.Step(); return "";
 				case "earn": TapjoyUnity.Tapjoy.EarnCurrency(int.Parse(a[1])); Engine.Step(); return "";
 				case "offers": TapjoyUnity.Tapjoy.CloseOffers(); Engine.Step(); return "";
@@ -112,17 +113,52 @@ namespace Host
 				Transform t = go.transform;
 				bool match = true;
 				for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
-					if (t == null || t.gameObject.name != parts[i]) { match = false; break; }
+					if (t == null || !Named(t, parts[i])) { match = false; break; }
 				if (match) return go;
 			}
 			throw new ArgumentException("nothing active at " + path);
+		}
+
+		/// <summary>Whether the object is called so; "NAME#N" is the Nth child of that name under its parent.</summary>
+		static bool Named(Transform t, string part)
+		{
+			int hash = part.LastIndexOf('#'), n;
+			if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out n)) return t.gameObject.name == part;
+			string name = part.Substring(0, hash);
+			if (t.gameObject.name != name) return false;
+			if (t.parent == null) return n == 1;
+			foreach (Transform s in t.parent.m_Children)
+				if (s.gameObject.name == name && --n == 0) return s == t;
+			return false;
 		}
 
 		static Vector2 Point(GameObject go)
 		{
 			Vector2? p = PointerInput.ScreenPointOf(go);
 			if (p == null) throw new ArgumentException(go.name + " is not on a canvas");
+			var rect = go.transform as RectTransform;
+			if (Reaches(go, p.Value) || rect == null) return p.Value;
+			// Covered at its centre (a card in a fanned hand): the nearest point of its rect that a touch reaches.
+			float r = Math.Max(Math.Abs(rect.sizeDelta.x), Math.Abs(rect.sizeDelta.y));
+			var points = new List<Vector2>();
+			for (float x = -r; x <= r; x += 4)
+				for (float y = -r; y <= r; y += 4) points.Add(new Vector2(x, y));
+			foreach (Vector2 d in points.OrderBy(d => d.magnitude))
+			{
+				Vector2 local;
+				if (PointerInput.ScreenToLocal(go.transform, p.Value + d, out local) && Math.Abs(local.x) <= Math.Abs(rect.sizeDelta.x) * 0.5f
+					&& Math.Abs(local.y) <= Math.Abs(rect.sizeDelta.y) * 0.5f && Reaches(go, p.Value + d)) return p.Value + d;
+			}
 			return p.Value;
+		}
+
+		/// <summary>Whether a touch at the screen point lands on the object or on something inside it.</summary>
+		static bool Reaches(GameObject go, Vector2 at)
+		{
+			GameObject hit = PointerInput.Raycast(at);
+			for (Transform t = hit != null ? hit.transform : null; t != null; t = t.parent)
+				if (t.gameObject == go) return true;
+			return false;
 		}
 
 		static string Tap(Vector2 at)

@@ -69,6 +69,7 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 				mOnepar		 = 0.0f;
 				IsSystemInit = true;
 				isInit       = true;
+				SystemInitializeEndAction();
 			});
 		return;
 	}

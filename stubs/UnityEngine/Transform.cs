@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Transform and RectTransform: the hierarchy, local and world position,
 // rotation (degrees, the engine's Z-X-Y Euler order) and scale, SetParent keeping the world placement.
-// A RectTransform's anchoredPosition is its local x/y (anchors and pivot at the centre).
+// A RectTransform's anchoredPosition is its local x/y (anchors and pivot at the centre); a root Canvas's size is
+// its own (driven), not a script's.
 using System;
 using System.Collections.Generic;
 using N = System.Numerics;
@@ -94,14 +95,23 @@ namespace UnityEngine
 		{
 			if (parent == m_Parent) return;
 			N.Matrix4x4 world = WorldMatrix;
+			N.Quaternion worldRotation = WorldRotation;
 			bool wasActive = gameObject.activeInHierarchy;
 			AttachTo(parent);
 			N.Matrix4x4 inv, local;
-			N.Matrix4x4.Invert(ParentWorld, out inv);
+			bool invertible = N.Matrix4x4.Invert(ParentWorld, out inv);
 			local = world * inv;
 			N.Vector3 s, t;
 			N.Quaternion r;
-			if (N.Matrix4x4.Decompose(local, out s, out r, out t))
+			if (!invertible)
+			{
+				// Under a parent scaled to nothing the engine keeps the rotation, and its safe division by the
+				// zero scale gives zero for the place and the scale.
+				m_LocalRotation = Quaternion.From(N.Quaternion.Normalize(N.Quaternion.Inverse(ParentRotation) * worldRotation));
+				m_LocalPosition = Vector3.zero;
+				m_LocalScale = Vector3.zero;
+			}
+			else if (N.Matrix4x4.Decompose(local, out s, out r, out t))
 			{
 				m_LocalScale = Vector3.From(s);
 				m_LocalRotation = Quaternion.From(r);
@@ -150,6 +160,19 @@ namespace UnityEngine
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
 			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
 		}
-		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+		public Vector2 sizeDelta { get { return m_SizeDelta; } set { if (!DrivenByCanvas) m_SizeDelta = value; } }
+
+		/// <summary>A root Canvas in the running scene sets its own rect (the screen), as the engine does: a
+		/// script's write to its size is lost.</summary>
+		bool DrivenByCanvas
+		{
+			get
+			{
+				if (!gameObject.inScene || gameObject.GetComponent(typeof(Canvas)) == null) return false;
+				for (Transform t = m_Parent; t != null; t = t.m_Parent)
+					if (t.gameObject.GetComponent(typeof(Canvas)) != null) return false;
+				return true;
+			}
+		}
 	}
 }

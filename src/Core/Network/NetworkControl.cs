@@ -203,6 +203,8 @@ namespace Core.Network
             if (IsAllStop) return;
             IsAllStop = true;
             Cancel();
+            // Waiting to restart: NetworkManager drops a control left in Cancel before the restart below runs.
+            mState.SetState(NetworkManager.eCtrlState.Wait);
 
             // リトライ処理
             Observable
