@@ -23,7 +23,7 @@ namespace Host
   tapat X Y               touch and release the screen point (pixels, origin bottom left)
   drag PATH DX DY         touch the object, move by (DX, DY) pixels, release
   dragto PATH PATH2       touch the first object, move onto the second, release
-  type PATH TEXT          type TEXT into the input field at PATH
+  type PATH TEXT          touch the input field at PATH and type TEXT into it
   key A|S                 press and release a key
   background / foreground send the app to the background and back
   video finish|fail       finish or break off the ad service's video
@@ -70,7 +70,10 @@ namespace Host
 				case "dragto": return Drag(Point(Find(a[1])), Point(Find(a[2])));
 				case "type":
 					{
-						var field = Find(a[1]).GetComponent<UnityEngine.UI.InputField>();
+						GameObject go = Find(a[1]);
+						var field = go.GetComponent<UnityEngine.UI.InputField>();
+						// The keyboard opens only for a field a touch reaches.
+						if (PointerInput.Raycast(Point(go)) != go) return "(the touch does not reach the input field)\n";
 						field.text = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries).Skip(2).FirstOrDefault() ?? "";
 						Engine.Step();
 						return "";

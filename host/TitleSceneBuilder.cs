@@ -132,8 +132,7 @@ namespace Host
 			// there is no flag for and shifts the last four).
 			window._option_title = new[] { "BGM再生", "SE再生", "エフェクト再生", "キャラクターセリフ再生", "8切り", "11バック",
 				"マーク縛り", "革命", "ジョーカー", "シークレットセリフ" };
-			Text(Node("VIP", go.transform, 160, 40, -170, 420), "所持VIP");
-			window._point_text = Text(Node("Point", go.transform, 200, 40, 0, 420));
+			window._point_text = Text(Node("VIP", go.transform, 200, 40, 0, 420));
 			Button(Image(Node("Close", go.transform, 70, 70, 240, 420), "close_button").gameObject, options, "CloseMenu");
 			GameObject mail = Node("MAIL", go.transform, 200, 60, 130, -430);
 			Button(Image(mail, "mail_button").gameObject, Add<InfomationMail>(mail), "StartUpMail");

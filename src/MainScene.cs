@@ -963,8 +963,8 @@ public class MainScene : SceneBase
         {
             int num = SingletonBase<GameManager>.instance.LOWEST_NUMBER;
             // A LOWEST_NUMBER of 0 means the human came last, so no computer was swapped and there
-            // is nothing to undo.
-            if (num > 0)
+            // is nothing to undo; neither is there before this scene's first swap.
+            if (num > 0 && m_PrevPlayerData != null)
             {
                 num--;
                 GameManager.SaveData next_player = SingletonBase<GameManager>.instance.GetCharacterData(num);
@@ -1304,9 +1304,9 @@ public class MainScene : SceneBase
                 }
             }
             next_player.cpu_level = cpu_level;
-            if (m_Player[id])
+            if (m_Player[player_id])
             {
-                m_Player[id].SetLevel(next_player.cpu_level);
+                m_Player[player_id].SetLevel(next_player.cpu_level);
             }
             m_PrevPlayerData.player_rank = RANK.NONE;
             SingletonBase<GameManager>.instance.SetCharacterData(trade_index, m_PrevPlayerData);

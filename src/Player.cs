@@ -77,6 +77,7 @@ public class Player : RectTransformBase
 	{
 		if(m_Info == null)return;
 		m_Info.level = level;
+		if(m_AI != null)m_AI.CPU_LEVEL = level > 9 ? 9 : level;
 	}
 
 	//===============================================

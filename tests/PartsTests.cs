@@ -26,8 +26,8 @@ namespace Tests
 			Assert.True(done());
 		}
 
-		/// <summary>A local HTTP server for the image host: the named files, 404 for the rest. Returns the host URL.</summary>
-		static string Serve(Dictionary<string, byte[]> files, List<string> asked)
+		/// <summary>A local HTTP server as the image host: the named files, 404 for the rest; the names asked for are kept.</summary>
+		static void Serve(Dictionary<string, byte[]> files, List<string> asked)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -51,7 +51,6 @@ namespace Tests
 				}
 			}) { IsBackground = true }.Start();
 			Utiles.findImgEnv(Utiles.findEnv().type).url = url;
-			return url;
 		}
 
 		/// <summary>An instance of the component's private [Serializable] class, its fields set by name and value.</summary>
@@ -188,7 +187,6 @@ namespace Tests
 		{
 			var play = new Play();
 			play.Run("wait 1");
-			SceneManager.instance.getNowScene().UICanvas.sizeDelta = new Vector2(1280, 1136);
 			Transform c = Canvas();
 			var fit = Node<FitUIBG>("BG", c);
 			Image(fit.gameObject);
@@ -206,10 +204,11 @@ namespace Tests
 			foreach (UIPartsList.eUIParts p in Enum.GetValues(typeof(UIPartsList.eUIParts))) UIPartsManager.instance.LoadUIParts(p);
 			play.Run("frames 2");
 
-			Assert.Equal(new Vector2(1280, 2272), ((RectTransform)fit.transform).sizeDelta);
-			Assert.Equal(new Vector3(4, 56.8f, 1), border.transform.localScale);
+			Assert.Equal(new Vector2(640, 1136), ((RectTransform)fit.transform).sizeDelta);
+			Assert.Equal(new Vector3(2, 28.4f, 1), border.transform.localScale);
+			Assert.Equal(11.36f, border.transform.localPosition.y, 3);
 			Assert.True(border == null);
-			Assert.Equal(new Vector3(56.8f, 56.8f, 1), cover.transform.localScale);
+			Assert.Equal(new Vector3(28.4f, 28.4f, 1), cover.transform.localScale);
 			var canvas = common.gameObject.GetComponent<Canvas>();
 			Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
 			Assert.Equal(AppManager.instance.MainCamera, canvas.worldCamera);
@@ -231,6 +230,99 @@ namespace Tests
 			Assert.True(AndroidDevice.pinned);
 			HideAndroidButtons.instance.UnPinThisApp();
 			Assert.False(AndroidDevice.pinned);
+		}
+
+		static RectTransform Scroller<T>(string name, Transform parent, float x, float y) where T : ScrollRect
+		{
+			T scroll = Node<T>(name, parent, 200, 300, x, y);
+			Image(scroll.gameObject);
+			scroll.m_Content = (RectTransform)Node("Content", scroll.transform).transform;
+			return scroll.m_Content;
+		}
+
+		[Fact]
+		public void DialsSnapAndScrollersShowTheirBars()
+		{
+			var play = new Play();
+			Transform c = Canvas();
+			var dial = Node<Dial>("Dial", c, 400, 400, 0, 300);
+			Text(Node("Text", dial.transform, 400, 60));
+			RectTransform years = Scroller<DialRect>("Dial", Node("Dial_Year", dial.transform, 200, 300, -100).transform, 0, 0);
+			RectTransform months = Scroller<DialRect>("Dial", Node("Dial_Month", dial.transform, 200, 300, 100).transform, 0, 0);
+			GameObject entry = Node("Entry", null, 200, 80);
+			Text(entry);
+			Set(dial, "Prefabs", Inner(typeof(Dial), "prefab", "DialYearText", entry, "DialMonthText", entry));
+
+			RectTransform list = Scroller<FadeScrollRect>("List", c, 0, -420);
+			var fade = list.parent.GetComponent<FadeScrollRect>();
+			fade.m_VerticalScrollbar = Node<Scrollbar>("Bar", fade.transform, 10, 300, 95);
+			Image handle = Image(Node("Handle", fade.transform.FindChild("Bar"), 10, 60));
+
+			var text = Node<ScrollText>("ScrollText", c, 300, 300, 0, -100);
+			Node<Scrollbar>("Scrollbar", text.transform);
+			RectTransform content = Scroller<ScrollRect>("Scroll", text.transform, 0, 0);
+			Text(Node("Text", content));
+			Load(c.gameObject);
+			play.Run("frames 1");
+
+			Assert.Equal(DateTime.Now.Year - 1899, years.childCount);
+			Assert.Equal(90 * 80f, years.anchoredPosition.y);
+			Assert.Equal("12", months.GetChild(11).GetComponent<Text>().text);
+			Assert.Equal(260f, dial.ContentHeight);
+			Assert.Equal(0f, handle.m_RenderAlpha);
+			content.sizeDelta = new Vector2(300, 700);
+			text.SetText("long");
+			play.Run("frames 1");
+			Assert.True(text.Scrollbar.gameObject.activeSelf && text.Scroll.enabled);
+			content.sizeDelta = new Vector2(300, 500);
+			play.Run("frames 1");
+			Assert.False(text.Scrollbar.gameObject.activeSelf || text.Scroll.enabled);
+
+			Vector2 at = PointerInput.ScreenPointOf(months.parent.gameObject).Value;
+			PointerInput.Drag(at, at + new Vector2(0, 130), 8);
+			play.Run("wait 5");
+			Assert.True(months.anchoredPosition.y > 130 && months.anchoredPosition.y % 80 == 0);
+
+			at = PointerInput.ScreenPointOf(list.parent.gameObject).Value;
+			PointerInput.Down(at);
+			PointerInput.Move(at + new Vector2(0, 50));
+			play.Run("wait 0.3");
+			Assert.Equal(0.5f, handle.m_RenderAlpha);
+			PointerInput.Up(at + new Vector2(0, 50));
+			play.Run("wait 2");
+			Assert.Equal(0f, handle.m_RenderAlpha);
+		}
+
+		/// <summary>Runs the frames, giving the x the scene's UI had after each.</summary>
+		static List<float> Slide(Play play, SceneBase scene, int frames)
+		{
+			var xs = new List<float>();
+			for (int i = 0; i < frames; i++) { play.Run("frames 1"); xs.Add(scene.UI.localPosition.x); }
+			return xs;
+		}
+
+		[Fact]
+		public void AStackedSceneSlidesOutAndComesBack()
+		{
+			var play = new Play();
+			play.Run("wait 8");
+			var title = (TitleScene)SceneManager.instance.getNowScene();
+			SceneManager.instance.ChangeScene(SceneList.eScene._Main, ChangeSceneManager.eChangeType.Fade, true, true);
+			List<float> xs = Slide(play, title, 300);
+			Assert.Contains(xs, x => x < 0 && x > -1280);
+			Assert.Equal(-1280f, xs.Last());
+			Assert.False(title.UI.gameObject.activeSelf);
+			SceneBase main = SceneManager.instance.getNowScene();
+			Assert.Equal("04_Main", main.name);
+			Assert.Equal(0f, main.UI.localPosition.x);
+
+			SceneManager.instance.ChangePrevScene();
+			xs = Slide(play, title, 300);
+			Assert.Contains(xs, x => x < 0 && x > -1280);
+			Assert.Equal(0f, xs.Last());
+			Assert.True(main == null);
+			Assert.Equal(title, SceneManager.instance.getNowScene());
+			Assert.Contains("START  <start_button> [button]", play.Screen());
 		}
 	}
 }

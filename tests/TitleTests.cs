@@ -118,7 +118,7 @@ namespace Tests
 			Assert.Equal("OFF", Text("OptionButton(Clone)#1/Frame/Text"));
 			Assert.Contains("sound: Sound/BGM/title (loop) volume 0.00", play.Screen());
 			Assert.All(Engine.SceneObjects(false).SelectMany(go => go.m_Components.OfType<AudioSource>()).Where(s => s.m_Played.Any(n => n.StartsWith("Sound/SE"))), s => Assert.Equal(0, s.volume));
-			Assert.Equal("700", Text("OptionWindow/Point"));
+			Assert.Equal("700", Text("OptionWindow/VIP"));
 			Assert.Throws<ArgumentException>(() => Play.Find("OptionButton(Clone)#10"));
 			play.Run("tap OptionWindow/Close\nwait 1\nquit");
 			Assert.False(Active("OptionWindow"));
@@ -146,14 +146,18 @@ namespace Tests
 		[Fact]
 		public void SecretCodeRefusesShortAndWrongCodesAndAValidOneUnlocksAndSaves()
 		{
+			const string reopen = "tap CodeWindow/Close\nwait 1\ntap CodeButton\nwait 1\n";
 			var play = Title();
-			play.Run("tap OPTION\nwait 1\ntap CodeButton\nwait 1\ntype InputField\ntap OK\nwait 0.5\ntype InputField 123\ntap OK\nwait 0.5");
+			play.Run("tap OPTION\nwait 1\ntap CodeButton\nwait 1\ntype InputField\ntap OK\nwait 0.5");
+			Assert.Equal(Failed, Text("ShowCodeWindow/Text"));
+			Assert.NotEqual("", play.Run("type InputField 1234567890123408"));
+			play.Run(reopen + "type InputField 123\ntap OK\nwait 0.5");
 			Assert.Equal(Failed, Text("ShowCodeWindow/Text"));
 			Assert.DoesNotContain(Engine.log, l => l.StartsWith("すべての合計値"));
-			play.Run("type InputField 0092000000000000\ntap OK\nwait 0.5");
-			Assert.Equal(Failed, Text("ShowCodeWindow/Text"));
+			play.Run(reopen + "type InputField 0092000000000000\ntap OK\nwait 0.5");
+			Assert.Single(Engine.log, l => l.StartsWith("すべての合計値"));
 			Assert.False(Gm.SERCRET);
-			play.Run("type InputField 1234567890123408\ntap OK\nwait 0.5");
+			play.Run(reopen + "type InputField 1234567890123408\ntap OK\nwait 0.5");
 			Assert.Equal(Succeeded, Text("ShowCodeWindow/Text"));
 			play.Run("wait 4");
 			Assert.False(Active("Code"));
