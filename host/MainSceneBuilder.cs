@@ -28,6 +28,22 @@ namespace Host
 			// The seats are put in at sibling 2, between Field and ThrowCard; traded cards at sibling 6.
 			Node("ThrowCard", c, 640, 1136);
 
+			var cards = Node<CardManager>("CardManager", root);
+			cards.DestroyFlag = true;
+			cards._card_prefab = Card();
+			GameObject rule = Node("Rule", null);
+			Add<Rule>(rule);
+			cards._rule = rule;
+			cards._pos_space = 150;
+			cards._add_space = 20;
+			cards._card_scale = 1.1f;
+			cards._sort_move_angle = 30;
+			cards._throw_pos = new Vector3(0, 100, 0);
+			cards._throw_space_x = 40;
+			cards._throw_space_y = 40;
+			cards._card_center_top_len = 200;
+			cards._card_wait_demical = 20;	// a divisor of the deal's waits
+
 			var ui = Add<GameUIManager>(canvas);
 			ui.StartFlag = true;	// its Initialize reads the panels and buttons below, so it runs once they are awake
 			ui.DestroyFlag = true;
@@ -42,7 +58,6 @@ namespace Host
 
 			// The command buttons sit on the bottom edge, the pause and offer buttons on the top edge.
 			GameObject bottom = Node("Bottom", c, 640, 0, 0, -568);
-			var cards = Node<CardManager>("CardManager", root);
 			Transform b = bottom.transform;
 			ui._button_prefab = new[] { Command(CommandButton.BUTTON_TYPE.THROW, b, 150, cards, "ThrowCard"), Command(CommandButton.BUTTON_TYPE.CANCEL, b, -150, cards, "ReturnHand"),
 				Command(CommandButton.BUTTON_TYPE.PASS, b, -150, ui, "Pass"), Command(CommandButton.BUTTON_TYPE.SKIP, b, 0, ui, "StartSkip"),
@@ -79,21 +94,6 @@ namespace Host
 			GameObject cover = Node("Fade", c, 640, 1136);
 			Image(cover, "black");
 			main._fade_prefab = Add<Fade>(cover);
-
-			cards.DestroyFlag = true;
-			cards._card_prefab = Card();
-			GameObject rule = Node("Rule", null);
-			Add<Rule>(rule);
-			cards._rule = rule;
-			cards._pos_space = 150;
-			cards._add_space = 20;
-			cards._card_scale = 1.1f;
-			cards._sort_move_angle = 30;
-			cards._throw_pos = new Vector3(0, 100, 0);
-			cards._throw_space_x = 40;
-			cards._throw_space_y = 40;
-			cards._card_center_top_len = 200;
-			cards._card_wait_demical = 20;
 
 			GameObject player = Node("Player", null, 640, 300);
 			GameObject cpu = Node("CPU", null, 10, 10);
@@ -133,7 +133,8 @@ namespace Host
 		{
 			GameObject badge = Node(name, parent, 120, 40, x, -170);
 			Image(badge, "Atlas/UI/01_field_off");
-			Add<FieldExtra>(badge)._text = Text(Node("Text", badge.transform, 110, 36), caption);
+			Text(Node("Text", badge.transform, 110, 36), caption);
+			Add<FieldExtra>(badge);
 			return badge;
 		}
 
