@@ -99,14 +99,14 @@ public class UIPopupWindow : CachedMonoBehaviour {
 				break;
 			case Type.TITLE:
 				window.addOKButton(
-					"タイトルに戻る",0,() => {
+					"タイトルに戻る",0,buttonOKAction ?? (() => {
 						DebugCommon.ASSERT(false, "タイトルに戻る処理がありません。\nソースを編集して処理を追加して下さい。");
 						return true;
-					}
+					})
 				);
 				break;
 			case Type.UPDATE:
-				window.addOKButton("更新する",0,null);
+				window.addOKButton("更新する",0,buttonOKAction);
 				break;
 			case Type.CANCEL:
 				window.addCancelButton(null,0,buttonCancelAction);

@@ -52,7 +52,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WrongSignatureOpensTheApiErrorPopup()
+		public void WrongSignatureOpensTheApiErrorPopupWhoseOkGoesBackToTheTitle()
 		{
 			var play = new Play();
 			using (Server server = Serve(play))
@@ -64,6 +64,9 @@ namespace Tests
 				play.Run("wait 1");
 				Assert.False(got);
 				Assert.Contains("タイトルに戻ります。\"", play.Screen());
+				GameObject manager = NetworkManager.instance.gameObject;
+				play.Run("tap UITextButtonL(Clone)");
+				Assert.True(manager == null); // back to the title: scene 0 loaded again
 			}
 		}
 
