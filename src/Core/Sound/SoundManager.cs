@@ -30,6 +30,7 @@ namespace Core.Sound
 
 		protected override void OnInitialize()
 		{
+			base.OnInitialize();
 			m_Bgm = new Bgmsource[BGM_SOURCE_NUM];
 			m_BgmStopping = new bool[BGM_SOURCE_NUM];
 			for( int i = 0; i < BGM_SOURCE_NUM; i++ ){
