@@ -41,6 +41,7 @@ namespace Host
 			System.IO.Directory.CreateDirectory(dataPath);
 			Application.m_PersistentDataPath = dataPath;
 			Application.openedURLs.Clear();
+			TapjoyUnity.Tapjoy.Launch();
 			Screen.SetResolution(640, 1136, false, 0);
 			Engine.SceneNames = Scenes.Names;
 			Engine.SceneBuilder = Scenes.Build;
