@@ -673,6 +673,9 @@ public class MainScene : SceneBase
                     // The round is over and m_TurnNumber is the last seat. Its player_id becomes
                     // LOWEST_NUMBER, which sets who rotates out and who starts next round.
                     SingletonBase<GameManager>.instance.LOWEST_NUMBER = m_Player[m_TurnNumber].PLAYER_INFO.player_id;
+                    // This round's swap stays: the round is over and saved, so ResetPlayerInfo has
+                    // nothing left to undo.
+                    m_PrevPlayerData = null;
                     m_ClearPlayer[m_ClearOrder] = m_TurnNumber;
 
                     //最下位のプレイヤーを今回の不動産王に設定し、プレイヤーと交換できるように
@@ -963,7 +966,8 @@ public class MainScene : SceneBase
         {
             int num = SingletonBase<GameManager>.instance.LOWEST_NUMBER;
             // A LOWEST_NUMBER of 0 means the human came last, so no computer was swapped and there
-            // is nothing to undo; neither is there before this scene's first swap.
+            // is nothing to undo; neither is there before this scene's first swap, nor once the
+            // round is over.
             if (num > 0 && m_PrevPlayerData != null)
             {
                 num--;

@@ -193,8 +193,9 @@ public class ResultFrame : RectTransformBase
         }
 
         int load_count = 0;
-        // Portraits exist only for ids below NUM-1; the rest get no sprite and a clear face.
-        if (id < common.Value.CHARACTER.NUM - 1)
+        // Each of the five characters below NUM has a portrait; the rest get no sprite and a clear
+        // face.
+        if (id < common.Value.CHARACTER.NUM)
         {
             load_count = (int)Core.ResourcesCore.ResourcesTable.eResourcePath.UIResourcesFaceHaruse + (int)id;
             _image_prefab[(int)IMAGE.FACE].sprite = common.Mathe.Load(load_count);

@@ -15,12 +15,14 @@ namespace Tests
 		internal static GameUIManager UI { get { return GameUIManager.instance; } }
 		internal static CardManager Cards { get { return CardManager.instance; } }
 
-		/// <summary>From the start to the human's first turn at the table.</summary>
+		/// <summary>From the start to the human's first turn at the table, seeded: the same seats and deals on every run.</summary>
 		internal static Play Table(Action hook = null)
 		{
 			var play = new Play();
 			if (hook != null) Engine.frameHooks.Add(hook);
-			play.Run("wait 12\ntap START\nwait 8");
+			play.Run("wait 12");
+			UnityEngine.Random.InitState(2);
+			play.Run("tap START\nwait 8");
 			Assert.True(m_GameState == GAME_STATE.SELECT && m_TurnNumber == 0, m_GameState + " " + m_TurnNumber);
 			return play;
 		}
@@ -28,11 +30,8 @@ namespace Tests
 		/// <summary>Runs frames until the test holds, at most the given game seconds.</summary>
 		internal static void Until(Func<bool> done, float seconds = 900)
 		{
-			for (float t = 0; !done(); t += Engine.FrameStep)
-			{
-				Assert.True(t < seconds, "timed out in " + m_GameState);
-				Engine.Step();
-			}
+			for (float end = Engine.unscaledTime + seconds; !done(); Engine.Step())
+				Assert.True(Engine.unscaledTime < end, "timed out in " + m_GameState);
 		}
 
 		/// <summary>The human's move by taps: the strongest card THROW takes, else PASS.</summary>
@@ -175,7 +174,8 @@ namespace Tests
 		[Fact]
 		public void Job8_TheRoundEndsWithRanksPointsAndASave()
 		{
-			var play = Table();
+			var play = Table();	// 月城 sits at the table
+			Assert.Contains(common.Value.CHARACTER.TSUKISHIRO, m_Player.Select(p => p.PLAYER_INFO.character_id));
 			PlayRound(play);
 			int[] ranks = m_Player.Select(p => (int)p.PLAYER_INFO.rank).ToArray();
 			Assert.Equal(new[] { 0, 1, 2, 3 }, ranks.OrderBy(r => r));
@@ -183,6 +183,7 @@ namespace Tests
 			string result = play.Run("screen Result");
 			Assert.Contains("あなた", result);
 			for (int r = 1; r <= 4; r++) Assert.Contains("rank_" + r, result);
+			Assert.Equal(3, result.Split("Face  <Atlas/Status/").Length - 1);	// a face on each computer's row
 			int points = common.Value.ranking_score[ranks[0]];
 			Assert.Equal(points, GameManager.instance.MY_POINT);
 			using (var file = new BinaryReader(File.OpenRead(Path.Combine(play.Data, "celebrity"))))
@@ -192,15 +193,16 @@ namespace Tests
 		[Fact]
 		public void Job9_ContinueRotatesTheLastSeatTradesAndQuitRestores()
 		{
-			var play = Table();
+			var play = Table();	// a computer comes last in both rounds
 			PlayRound(play);
 			int last = GameManager.instance.LOWEST_NUMBER;
-			var leaver = last > 0 ? GameManager.instance.GetCharacterData(last - 1).character_id : common.Value.CHARACTER.PLAYER;
+			Assert.NotEqual(0, last);
+			var leaver = GameManager.instance.GetCharacterData(last - 1).character_id;
 			List<string> mine = Hand(0);
 			play.Run("tap CONTINUE\nwait 3");
 			Assert.Equal(3, GameManager.instance.VITAL);
 			Until(() => m_GameState == GAME_STATE.TRADE);
-			if (last > 0) Assert.NotEqual(leaver, m_Player[last].PLAYER_INFO.character_id);
+			Assert.NotEqual(leaver, m_Player[last].PLAYER_INFO.character_id);
 			Assert.NotEqual(mine, Hand(0));	// a new deal
 			mine = Hand(0);
 			int rank = (int)m_Player[0].PLAYER_INFO.rank;
@@ -216,7 +218,17 @@ namespace Tests
 			play.Run("wait 0.5\ntap PauseButton\nwait 0.5\ntap QUIT\nwait 6");
 			Assert.NotNull(GameObject.Find("01_Title"));
 			Assert.Null(GameObject.Find("04_Main"));
-			if (last > 0) Assert.Equal(leaver, GameManager.instance.GetCharacterData(last - 1).character_id);
+			Assert.Equal(leaver, GameManager.instance.GetCharacterData(last - 1).character_id);
+
+			// Quitting the app on the second round's result keeps the seats and bench as that round left them.
+			play = Table();
+			PlayRound(play);
+			play.Run("tap CONTINUE\nwait 3");
+			PlayRound(play);
+			Assert.NotEqual(0, GameManager.instance.LOWEST_NUMBER);
+			var seats = Enumerable.Range(0, 5).Select(i => GameManager.instance.GetCharacterData(i).character_id).ToArray();
+			play.Run("quit");
+			Assert.Equal(seats, Enumerable.Range(0, 5).Select(i => GameManager.instance.GetCharacterData(i).character_id));
 		}
 
 		[Fact]
