@@ -201,6 +201,7 @@ public class NonVitalWindow : MonoBehaviour {
 		}else if(m_State == STATE.POINT){
 			WindowBase window = _object_prefab[(int)OBJECT.WINDOW].GetComponent<WindowBase>();
 			window.ACTIVE = true;			 
+			m_Animation = true;
 			StartCoroutine(window.Scaling(false));
 			// The balance check and the charge happen together on the second press, so the cost is
 			// never charged when MY_POINT is below stamina_cost.
