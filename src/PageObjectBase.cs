@@ -46,11 +46,11 @@ public class PageObjectBase : MonoBehaviour
 			col	=GetComponent<Text>().color;
 		}
 
-		// テキストの場合.
-		if( GetComponent<Text>() == true )
+		// 画像の場合.
+		if( GetComponent<Image>() == true )
 		{
 			// カラーを取得する。
-			col	=GetComponent<Text>().color;
+			col	=GetComponent<Image>().color;
 		}
 
 		// カラーを返す.

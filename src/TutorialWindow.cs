@@ -58,22 +58,21 @@ public class TutorialWindow : MenuBase {
         {
             SoundManager.instance.PlaySE(SoundTable.eSE.OptionTouch);
         }
-        StopCoroutine(_tutorial_page[m_PageNum].FadeIn());
-        StartCoroutine(_tutorial_page[m_PageNum].FadeOut());
+        _tutorial_page[m_PageNum].StopCoroutine("FadeIn");
+        _tutorial_page[m_PageNum].StartCoroutine("FadeOut");
         m_PageNum--;
         // The target page is activated before its fade-in, so the coroutine runs and its colors
         // are visible.
         _tutorial_page[m_PageNum].gameObject.SetActive(true);
-        StopCoroutine(_tutorial_page[m_PageNum].FadeOut());
-        StartCoroutine(_tutorial_page[m_PageNum].FadeIn());
+        _tutorial_page[m_PageNum].StopCoroutine("FadeOut");
+        _tutorial_page[m_PageNum].StartCoroutine("FadeIn");
         PageUpdate();
 
         // ボタン表示切替
         if (m_PageNum <= 0) {
             _button_prefab[(int)BUTTON.BACK].gameObject.SetActive(false);
-        } else {
-            _button_prefab[(int)BUTTON.FRONT].gameObject.SetActive(true);
         }
+        _button_prefab[(int)BUTTON.FRONT].gameObject.SetActive(true);
     }
 
     public void FrontPage()
@@ -86,12 +85,12 @@ public class TutorialWindow : MenuBase {
 		{
 			SoundManager.instance.PlaySE(SoundTable.eSE.OptionTouch);
 		}
-		StopCoroutine(_tutorial_page[m_PageNum].FadeIn());
-		StartCoroutine(_tutorial_page[m_PageNum].FadeOut());
+		_tutorial_page[m_PageNum].StopCoroutine("FadeIn");
+		_tutorial_page[m_PageNum].StartCoroutine("FadeOut");
 		m_PageNum++;
         _tutorial_page[m_PageNum].gameObject.SetActive(true);
-		StopCoroutine(_tutorial_page[m_PageNum].FadeOut());
-		StartCoroutine(_tutorial_page[m_PageNum].FadeIn());
+		_tutorial_page[m_PageNum].StopCoroutine("FadeOut");
+		_tutorial_page[m_PageNum].StartCoroutine("FadeIn");
 		PageUpdate();
 		
 		// ボタン表示切替
