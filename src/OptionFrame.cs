@@ -129,8 +129,8 @@ public class OptionFrame : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
 		// トグルボタンの座標を取得する。
 		Vector2	tmp_pos			=new Vector2( m_ToggleImage.rectTransform.localPosition.x, m_ToggleImage.rectTransform.localPosition.y );
 
-		// タップ開始位置からのX軸方向の距離を取得する.
-		tmp_pos.x				=eventData.position.x - SingletonBase<GameManager>.instance.CANVAS_SIZE.x * 0.5f - m_TapPosition.x;
+		// トグルの開始位置にタップ開始位置からのX軸方向の距離を加える.
+		tmp_pos.x				=m_TogglePos.x + eventData.position.x - SingletonBase<GameManager>.instance.CANVAS_SIZE.x * 0.5f - m_TapPosition.x;
 
 		// 位置が最小位置
 		if( tmp_pos.x <= _move_pos[0].x )
@@ -253,7 +253,7 @@ public class OptionFrame : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
 		if( diff.x > 0 )
 		{
 			// 設定を調べる.
-			if( m_Move < 0 )
+			if( m_Move <= 0 )
 			{
 				// 移動距離を調べる.
 				// 中間より大きく反対側より離れているかを調べる.
