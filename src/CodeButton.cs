@@ -150,6 +150,10 @@ public class CodeButton : IgnoreTouch {
 
 		m_OpenFlag = true;
 
+		// Arms the guard for the automatic close, so that a manual close during the wait leaves it
+		// nothing to do.
+		m_Touch = true;
+
 		_show_window.SetMessage (m_success_message);
 
 		if (SingletonBase<GameManager>.instance.GetRuleFlag (GameManager.eRULE.SE_PLAY)) {
@@ -165,10 +169,6 @@ public class CodeButton : IgnoreTouch {
 	IEnumerator CloseSuccessWindow(){
 
 		yield return new WaitForSeconds (m_close_wait_frame);
-
-		// Re-arms the guard so the automatic close runs even if the window was already closed
-		// during the wait.
-		m_Touch = true;
 
 		CloseWindow ();
 
