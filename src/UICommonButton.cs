@@ -33,6 +33,10 @@ public class UICommonButton : CachedMonoBehaviour {
 		{
 			popUpWindow = transform.GetComponentInParent<UIPopupWindow>();
 		}
+		if( m_button == null )
+		{
+			m_button = gameObject.GetComponent<Button>();
+		}
 	}
 
 	void Update()
