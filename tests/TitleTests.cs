@@ -113,7 +113,9 @@ namespace Tests
 			var play = Title();
 			play.Run("earn 700\nwait 5\ntap OPTION\nwait 1\ntap OptionButton(Clone)#1/Frame/Toggle\nwait 0.5\n" +
 				"drag OptionButton(Clone)#2/Frame/Toggle -60 0\nwait 0.5\ndrag OptionButton(Clone)#5/Frame/Toggle -60 0\nwait 0.5\n" +
-				"drag OptionButton(Clone)#5/Frame/Toggle 60 0\nwait 0.5");
+				"drag OptionButton(Clone)#5/Frame/Toggle 60 0\nwait 0.5\n" +
+				// Drags short of half the track, from either end, return the knob.
+				"drag OptionButton(Clone)#3/Frame/Toggle -15 0\nwait 0.5\ndrag OptionButton(Clone)#2/Frame/Toggle 25 0\nwait 0.5");
 			Assert.Equal(new[] { false, false, true, true, true }, new[] { RULE.BGM_PLAY, RULE.SE_PLAY, RULE.EFFECT_PLAY, RULE.CUT_IN_PLAY, RULE.EIGHT_CUT }.Select(Gm.GetRuleFlag));
 			Assert.Equal("OFF", Text("OptionButton(Clone)#1/Frame/Text"));
 			Assert.Contains("sound: Sound/BGM/title (loop) volume 0.00", play.Screen());
@@ -134,6 +136,11 @@ namespace Tests
 			play.Run("tap TUTORIAL\nwait 1");
 			Assert.Equal("1/4", Text("TutorialWindow/Page"));
 			Assert.False(Active("Back"));
+			// The page fades out from its own alpha, and Back before the fade has finished brings it back to stay.
+			play.Run("tap Front");
+			Assert.InRange(Play.Find("Page1/Image").GetComponent<UnityEngine.UI.Image>().color.a, 0.5f, 0.99f);
+			play.Run("frames 1\ntap Back\nwait 0.5");
+			Assert.True(Active("Page1") && !Active("Page2"));
 			play.Run("tap Front\nwait 0.5\ntap Front\nwait 0.5\ntap Front\nwait 0.5");
 			Assert.Equal("4/4", Text("TutorialWindow/Page"));
 			Assert.True(Active("Page4") && !Active("Page3") && !Active("Front"));
@@ -164,6 +171,15 @@ namespace Tests
 			Assert.Equal("シークレットセリフ", Text("OptionButton(Clone)#10"));
 			Again(play);
 			Assert.True(Gm.SERCRET);
+		}
+
+		[Fact]
+		public void ClosingTheCodeWindowDuringTheSuccessMessageClosesItOnce()
+		{
+			var play = Title();
+			play.Run("tap OPTION\nwait 1\ntap CodeButton\nwait 1\ntype InputField 1234567890123408\ntap OK\nwait 2.8\ntap CodeWindow/Close\nwait 4");
+			Assert.Equal(1, Played("Sound/SE/cancel"));
+			Assert.False(Active("Code"));
 		}
 
 		[Fact]
@@ -224,6 +240,10 @@ namespace Tests
 			play.Run("tap Window/Close\nwait 1\nearn 1\nwait 5\ntap START\nwait 1\ntap PointButton\nwait 1\ntap PointButton\nwait 1");
 			Assert.Equal("~体力を回復しました~", Text("Window/Title"));
 			Assert.Equal((1, 0), (Gm.VITAL, Gm.MY_POINT));
+			// A second tap while the window changes pages charges nothing more.
+			Gm.VITAL = 0;
+			play.Run("tap Window/Close\nwait 1\nearn 10000\nwait 5\ntap START\nwait 1\ntap PointButton\nwait 1\ntap PointButton\ntap PointButton\nwait 1");
+			Assert.Equal((1, 5000), (Gm.VITAL, Gm.MY_POINT));
 		}
 
 		[Fact]
