@@ -69,7 +69,7 @@ public abstract class CDataCtrl
 		{
 			// Overwrites the whole file at dataPath + className + ".dat". Any exception returns
 			// false instead of propagating.
-			StreamWriter sw = new StreamWriter(UnityDir.dataPath + className + ".dat");	
+			using StreamWriter sw = new StreamWriter(UnityDir.dataPath + className + ".dat");	
 			sw.Write( str );
 			sw.Close();
 		}
@@ -103,7 +103,7 @@ public abstract class CDataCtrl
 		if (check == true) {
 			try
 			{
-				StreamReader sr = new StreamReader( UnityDir.dataPath + className + ".dat");
+				using StreamReader sr = new StreamReader( UnityDir.dataPath + className + ".dat");
 				buf = sr.ReadToEnd();
 				sr.Close();
 			}

@@ -523,7 +523,7 @@ public class GameManager : SingletonBase<GameManager> {
 	public void SaveDataFile()
 	{
 		// FileMode.Create truncates the old file, so a failure mid-write leaves a partial save.
-		FileStream file = new FileStream(GetAccessFilePath(), FileMode.Create, FileAccess.ReadWrite);
+		using FileStream file = new FileStream(GetAccessFilePath(), FileMode.Create, FileAccess.ReadWrite);
 		BinaryWriter writer = new BinaryWriter(file);
 		//セーブ用変数を一時保存//
         writer.Write(m_Vital);
@@ -554,13 +554,14 @@ public class GameManager : SingletonBase<GameManager> {
 	}
 
     /// <summary>
-    /// On pause, rewrites the stored fields as read and only refreshes the time stamp and
-    /// notification flag, so unsaved in-memory changes other than those are not written.
+    /// On pause, writes stamina, points, play count, the secret flag and the rules as they are in
+    /// memory, since resume reloads them; the lowest seat, the ranking, the round flag and the
+    /// records are rewritten as read, as mid-round the rotated seats are not yet saved.
     /// </summary>
     private void SavePushData()
     {
         //セーブ用変数の引き継ぎ//
-        FileStream file1 = new FileStream(GetAccessFilePath(), FileMode.Open, FileAccess.Read);
+        using FileStream file1 = new FileStream(GetAccessFilePath(), FileMode.Open, FileAccess.Read);
         BinaryReader reader = new BinaryReader(file1);
         int vital;
         int lowNum;
@@ -602,22 +603,22 @@ public class GameManager : SingletonBase<GameManager> {
             reader.Close();
 
 
-            FileStream file2 = new FileStream(GetAccessFilePath(), FileMode.Create, FileAccess.ReadWrite);
+            using FileStream file2 = new FileStream(GetAccessFilePath(), FileMode.Create, FileAccess.ReadWrite);
             BinaryWriter writer = new BinaryWriter(file2);
             //セーブ用変数を一時保存//
-            writer.Write(vital);
+            writer.Write(m_Vital);
             writer.Write(lowNum);
-            writer.Write(playCount);
-            writer.Write(point);
+            writer.Write(m_PlayCount);
+            writer.Write(m_MyPoint);
             for (int i = 0; i < 4; i++)
             {
                 writer.Write(ranking[i]);
             }
-            writer.Write(sercret);
+            writer.Write(m_SercretFlag);
             writer.Write(gameRound);
             for (int i = 0; i < (int)eRULE.NUM; i++)
             {
-                writer.Write(rule[i]);
+                writer.Write(m_RuleFlag[i]);
             }
             SavePlayerData(ref writer, tmpPlayerData);
             for (int i = 0; i < 5; i++)
@@ -637,7 +638,7 @@ public class GameManager : SingletonBase<GameManager> {
     public void LoadDataFile(bool flag = true)
     {
         // Throws if the file is missing, so callers must be sure it exists.
-        FileStream file = new FileStream(GetAccessFilePath(), FileMode.Open, FileAccess.Read);
+        using FileStream file = new FileStream(GetAccessFilePath(), FileMode.Open, FileAccess.Read);
         BinaryReader reader = new BinaryReader(file);
         if (reader != null)
         {            
@@ -702,14 +703,14 @@ public class GameManager : SingletonBase<GameManager> {
             m_Vital = 5;
             return;
         }
-        // One unit per whole 900 seconds away, e.g. 2000 s gives 2; under 900 s gives one unit
-        // only if it exceeds the part-unit left.
+        // One unit per whole 900 seconds away, and one more when the rest of the time away exceeds
+        // the part-unit left, e.g. 2000 s with 150 s left gives 2 + 1.
         int num = (int)(develop_time / 900L);
         if (num > 0)
         {
             m_Vital += num;
         }
-        else if(init_time % 900 < develop_time)
+        if(init_time % 900 < develop_time % 900)
         {
             m_Vital++;
         }

@@ -140,6 +140,7 @@ public class ResultFrame : RectTransformBase
         if (m_Text)
         {
             Destroy(m_Text.gameObject);
+            m_Text = null;
         }
     }
 

@@ -130,6 +130,31 @@ namespace Tests
 			Assert.Empty(AndroidDevice.notices);
 		}
 
+		/// <summary>Stamina bought with points since the last save stays after background and foreground.</summary>
+		[Fact]
+		public void ResumeKeepsWhatChangedSinceTheLastSave()
+		{
+			var play = new Play();
+			play.Run("wait 10");
+			while (GM.VITAL > 0) GM.SetVital(-1);
+			play.Run("earn 5000\nwait 5\ntap START\nwait 1\ntap PointButton\nwait 1\ntap PointButton\nwait 1");
+			Assert.Equal((1, 0), (GM.VITAL, GM.MY_POINT));
+			play.Run("background\nforeground");
+			Assert.Equal((1, 0), (GM.VITAL, GM.MY_POINT));
+		}
+
+		/// <summary>A save cut short (an interrupted write) fails the reads at background and foreground, and leaves the file closed.</summary>
+		[Fact]
+		public void ShortSaveIsNotLeftOpen()
+		{
+			var play = new Play();
+			play.Run("wait 1");
+			string save = Path.Combine(play.Data, "celebrity");
+			File.WriteAllBytes(save, File.ReadAllBytes(save).Take(20).ToArray());
+			play.Run("background\nforeground");
+			using (new FileStream(save, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+		}
+
 		[Theory]
 		[InlineData("{\"HideNavigation\":true,\"GraphicQuality\":0}", "576x1024", true)]
 		[InlineData("{\"HideNavigation\":false,\"GraphicQuality\":7}", "640x1136", false)]

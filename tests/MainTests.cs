@@ -188,6 +188,11 @@ namespace Tests
 			Assert.Equal(points, GameManager.instance.MY_POINT);
 			using (var file = new BinaryReader(File.OpenRead(Path.Combine(play.Data, "celebrity"))))
 				Assert.Equal(new[] { 4, GameManager.instance.LOWEST_NUMBER, 1, points }, new[] { file.ReadInt32(), file.ReadInt32(), file.ReadInt32(), file.ReadInt32() });
+			// A result frame reset and filled again in one frame awards the human's points again.
+			Result res = Play.Find("Result").GetComponent<Result>();
+			res.Reset();
+			res.SetName(3 - ranks[0], common.Value.CHARACTER.PLAYER, (common.Value.RANK)ranks[0]);
+			Assert.Equal(2 * points, GameManager.instance.MY_POINT);
 		}
 
 		[Fact]

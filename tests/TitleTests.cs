@@ -209,6 +209,13 @@ namespace Tests
 			Assert.InRange(Gm.TIME, 690, 700);
 			Again(play, 3000);
 			Assert.Equal(5, Gm.VITAL);
+
+			// 100 s were left of the unit counting down: 1050 s away give it and one whole unit more.
+			play = Title();
+			for (int i = 0; i < 3; i++) Gm.SetVital(-1);
+			play.Run("wait 800\nquit");
+			Again(play, 1050);
+			Assert.Equal(4, Gm.VITAL);
 		}
 
 		[Fact]
