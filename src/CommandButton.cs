@@ -188,8 +188,9 @@ public class CommandButton : RectTransformBase, ICanvasRaycastFilter
         }
         float type = _interval;
         iTweenCommon.MoveTo(m_Rect, dist, type, iTween.EaseType.easeOutCirc, true, iTween.LoopType.none);
-        // Started by name, so each Move runs its own timer; two quick Moves leave two timers, and
-        // the first to finish clears the flag early.
+        // Started by name, so the timer of an earlier slide still running is stopped first and the
+        // flag clears only after this slide.
+        StopCoroutine("ActiveUpdate");
         StartCoroutine("ActiveUpdate");
     }
 

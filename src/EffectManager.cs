@@ -248,6 +248,7 @@ public class EffectManager : SingletonBase<EffectManager>
 	// ストック演出の開始
 	private void PlayStockEffect(CUT_IN id)
 	{
+		m_CutInFlag = true;
 		m_NowCutIn = id;
 		
 		if (m_NowCutIn < CUT_IN.RANK1)

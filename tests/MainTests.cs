@@ -93,6 +93,12 @@ namespace Tests
 			play.Run("tap CANCEL\nwait 0.5");
 			Assert.Equal(0, Cards.STOCK_NUM);
 			Assert.Equal("", play.Run("screen Bottom"));
+			var thrw = Play.Find("THROW").GetComponent<CommandButton>();
+			play.Run("tap Player0Card0\nwait 0.1\ntap Player0Card0\nwait 0.1\ntap Player0Card0\nwait 0.15");
+			Assert.False(thrw.IsRaycastLocationValid(Vector2.zero, null));	// still sliding out again
+			play.Run("wait 0.2");
+			Assert.True(thrw.IsRaycastLocationValid(Vector2.zero, null));
+			play.Run("tap CANCEL\nwait 0.5");
 
 			Card middle = Cards.GetPlayerCard(0)[6];
 			string sprite = middle.transform.GetChild(middle.transform.childCount - 1).GetComponent<UnityEngine.UI.Image>().sprite.name;
@@ -169,6 +175,20 @@ namespace Tests
 			Assert.Contains(seen, s => s.StartsWith("RANK"));
 			Assert.Empty(shown);
 			Assert.InRange(longest, 1f, 2f);	// each clip ends itself through EndAnimation
+		}
+
+		[Fact]
+		public void Job7_ACutInAskedForWhileAQueuedOneReplaysIsQueuedToo()
+		{
+			Table();
+			var fx = EffectManager.instance;
+			fx.CreateEffect(EffectManager.CUT_IN.EIGHT_CUT);
+			fx.CreateEffect(EffectManager.CUT_IN.REVOLUTION);
+			Until(() => !fx.GetCutInPlay());
+			fx.PopStock();
+			Assert.True(fx.CheckStockCutIn());
+			fx.CreateEffect(EffectManager.CUT_IN.ELEVEN_BACK);
+			Assert.False(fx._effect[(int)EffectManager.CUT_IN.ELEVEN_BACK].activeSelf);
 		}
 
 		[Fact]
