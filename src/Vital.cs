@@ -102,7 +102,6 @@ public class Vital : RectTransformBase  {
 	public bool StartAnimation(){
 		bool flag = false; 
 		m_Active = false;
-		m_RecoveryAnimationFlag = false;
 		StartCoroutine(Animation());
 		flag = true;
 		return flag;
@@ -110,12 +109,12 @@ public class Vital : RectTransformBase  {
 
 	private IEnumerator Animation(){
 		m_DecAnimationFlag = true;
-		m_Frame = 0.0f;
 		// Waits for any running recovery to finish before the loss animation takes over the shared
 		// m_Frame and scales.
 		while(m_RecoveryAnimationFlag){
 			yield return null;
 		}
+		m_Frame = 0.0f;
 		while(m_Frame < _scale_frame[0]){
 			m_Frame += Time.deltaTime;
 			// Shrinks by _max_scale[0]; e.g. _max_scale[0] of (0.2,0.2,0) ends at scale 0.8.

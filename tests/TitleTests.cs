@@ -196,6 +196,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StartDuringAnIconsRecoveryPlaysTheLossAfterIt()
+		{
+			var play = Title();
+			Gm.SetVital(-1);
+			play.Run("frames 2");
+			Gm.SetVital(1);
+			GameObject on = Play.Find("TitleVitalManager/Vital(Clone)#5/On");
+			play.Run("wait 0.1\ntap START\nwait 0.6");	// the recovery's 0.45 s, then the loss's 0.45 s
+			Assert.True(on.activeSelf);
+			play.Run("wait 0.4");
+			Assert.False(on.activeSelf);
+		}
+
+		[Fact]
 		public void TimeAwayIsCreditedAtLoadInWholeUnits()
 		{
 			var play = Title();
