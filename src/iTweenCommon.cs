@@ -11,6 +11,9 @@ public sealed class iTweenCommon : MonoBehaviour
     [HideInInspector]
     public RectTransform m_rect;
 
+    // The shake's per-frame copying, let go of when the shaken proxy is destroyed.
+    IDisposable m_monitor;
+
     /// <summary>
     /// RectTransformの使用を前提としたMoveTo
     /// </summary>
@@ -40,6 +43,12 @@ public sealed class iTweenCommon : MonoBehaviour
         m_rect.anchoredPosition = new Vector2(m_rect.anchoredPosition.x, value);
     }
 
+    void OnDestroy()
+    {
+        if (m_monitor != null)
+            m_monitor.Dispose();
+    }
+
     /// <summary>
     /// RectTransformの使用を前提としたShake
     /// 
@@ -63,11 +72,12 @@ public sealed class iTweenCommon : MonoBehaviour
         toShakeObject.transform.localPosition = Vector3.zero;
         toShakeObject.transform.localScale = Vector3.one;
         iTween.ShakePosition(toShakeObject, new Vector3(amount.x,amount.y,0), time);
-        // This component only hosts the restore coroutine.
+        // This component hosts the restore coroutine and, should the proxy be destroyed first (a
+        // scene change, its parent destroyed), stops the copying below.
         var updater = toShakeObject.AddComponent<iTweenCommon>();
 
         // set position
-        var monitor = Observable.EveryUpdate()
+        var monitor = updater.m_monitor = Observable.EveryUpdate()
             .Subscribe(_ => rect.anchoredPosition = defaultPos + new Vector2(toShakeObject.transform.localPosition.x, toShakeObject.transform.localPosition.y));
 
         // return default position

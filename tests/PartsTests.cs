@@ -232,6 +232,22 @@ namespace Tests
 			Assert.False(AndroidDevice.pinned);
 		}
 
+		[Fact]
+		public void AShakeLetsGoOfTheFrameLoopWhenItsObjectsAreDestroyed()
+		{
+			var play = new Play();
+			play.Run("wait 1");
+			Transform c = Canvas();
+			var score = (RectTransform)Node("Score", c, 40, 40, 10, 20).transform;
+			Load(c.gameObject);
+			int hooks = Engine.frameHooks.Count;
+			iTweenCommon.ShakePosition(score, new Vector2(5, 5), 1f);
+			play.Run("frames 5");
+			UnityEngine.Object.Destroy(c.gameObject);
+			play.Run("wait 2");
+			Assert.Equal(hooks, Engine.frameHooks.Count);
+		}
+
 		static RectTransform Scroller<T>(string name, Transform parent, float x, float y) where T : ScrollRect
 		{
 			T scroll = Node<T>(name, parent, 200, 300, x, y);
