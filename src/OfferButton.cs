@@ -24,7 +24,7 @@ public class OfferButton : IgnoreTouch {
 	public void Reset()
 	{
 		m_Active = false;
-		m_Rect.localPosition = m_StartPosition;
+		m_Rect.anchoredPosition = m_StartPosition;
 	}
 
 	//===============================================

@@ -23,7 +23,7 @@ public class PauseButton : IgnoreTouch {
 	public void Reset()
 	{
 		m_Active = false;
-		m_Rect.localPosition = m_StartPosition;
+		m_Rect.anchoredPosition = m_StartPosition;
 	}
 
 	//===============================================

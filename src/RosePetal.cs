@@ -32,6 +32,8 @@ public class RosePetal : MonoBehaviour {
             // Repeated calls with the same flag do nothing.
             if(m_ActiveFlag == true)return;
             m_ActiveFlag = true;
+            // A fade-out still waiting from the last stop must not deactivate the effect now.
+            StopCoroutine("StopParticle");
             m_Particle.enableEmission = true;
         }
         else
