@@ -38,14 +38,16 @@ namespace Tests
 			var play = new Play();
 			using (Server server = Serve(play))
 			{
-				VersionInfo version = null;
+				VersionInfo start = null, version = null, end = null;
 				MstResource resources = null;
 				bool done = false;
 				NetworkControl net = NetworkManager.instance.Add(null, () => done = true);
-				net.Add(new API.CheckSVRVersion(), r => version = (VersionInfo)r)
-					.Add(new API.GetMstResource(), r => resources = (MstResource)r).Start();
+				net.Add(new API.StartHandShake(), r => start = (VersionInfo)r)
+					.Add(new API.CheckSVRVersion(), r => version = (VersionInfo)r)
+					.Add(new API.GetMstResource(), r => resources = (MstResource)r)
+					.Add(new API.EndHandShake(), r => end = (VersionInfo)r).Start();
 				Until(() => done);
-				Assert.Equal("2.0.1", version.server_version);
+				Assert.Equal(new[] { "2.0.1", "2.0.1", "2.0.1" }, new[] { start?.server_version, version.server_version, end?.server_version });
 				Assert.Equal(new[] { "chara_01", "bgm_title" }, resources.mst_resource.ConvertAll(r => r.name));
 				Assert.Equal(1, resources.mst_resource[1].tutorial);
 			}
@@ -68,6 +70,50 @@ namespace Tests
 				play.Run("tap UITextButtonL(Clone)");
 				Assert.True(manager == null); // back to the title: scene 0 loaded again
 			}
+		}
+
+		/// <summary>AllCancel after an API error, and a retry or AllCancel while an answer is being read: the stale
+		/// answer is dropped, the retry goes again, and nothing is left polling or blocking the queue.</summary>
+		[Fact]
+		public void CancelAndRetryLeaveNothingBehind()
+		{
+			var play = new Play();
+			using (Server server = Serve(play))
+			{
+				NetworkControl net = NetworkManager.instance.New(null, "not-the-user-key");
+				net.Add(new API.CheckSVRVersion()).Start();
+				Until(() => net.State == eCtrlState.APIError);
+				NetworkManager.instance.AllCancel();
+
+				bool answered = false, got = false, done = false;
+				net = NetworkManager.instance.Add(null, () => done = true);
+				net.OnProgressHandle = p => answered = p == 1f;
+				net.Add(new API.CheckSVRVersion()).Start();
+				Until(() => answered); // the answer has come and is being read on a worker
+				net.Retry();
+				Until(() => done);
+
+				int hooks = Engine.frameHooks.Count;
+				answered = false;
+				net = NetworkManager.instance.New();
+				net.OnProgressHandle = p => answered = p == 1f;
+				net.Add(new API.CheckSVRVersion(), r => got = true).Start();
+				Until(() => answered);
+				NetworkManager.instance.AllCancel();
+				play.Run("wait 1");
+				Assert.False(got);
+				Assert.Equal(hooks, Engine.frameHooks.Count);
+			}
+		}
+
+		[Fact]
+		public void DataClearPopupShowsTheServersMessage()
+		{
+			var play = new Play();
+			play.Run("wait 6");
+			NetworkManager.instance.OnAPIRequestErrorDataClear(new ResultInfo { apiErrCode = 10012, apiErrMsg = "既に引き継ぎされたユーザーです。" });
+			play.Run("wait 1");
+			Assert.Contains("問い合わせをお願いします。\\n既に引き継ぎされたユーザーです。\"", play.Screen());
 		}
 
 		[Fact]

@@ -23,15 +23,16 @@ public class API{
 
 	public class StartHandShake : INetApi{
 		public void Add(Core.Network.NetworkControl net , System.Action<object> SuccessCallBack, System.Action ErrorCallBack){
-			net.AddPost<MstResource> (APIList.eApiList.GetMstResource , string.Empty , (MstResource ret) => {
+			net.AddPost<VersionInfo> (APIList.eApiList.StartHandShake , string.Empty , (VersionInfo ret) => {
 				net.SetEnvId(0);
+				SuccessCallBack(ret);
 			});
 		}
 	}
 
 	public class EndHandShake : INetApi{
 		public void Add(Core.Network.NetworkControl net , System.Action<object> SuccessCallBack ,System.Action ErrorCallBack){
-			net.AddPost<MstResource> (APIList.eApiList.GetMstResource , string.Empty, (MstResource ret) => {
+			net.AddPost<VersionInfo> (APIList.eApiList.EndHandShake , string.Empty, (VersionInfo ret) => {
 				SuccessCallBack(ret);
 			});
 		}

@@ -1029,6 +1029,9 @@ namespace Core.Network
             /// <param name="OnErrorCallBack"></param>
             private void PostResult<T>(NetworkManager.eWWWStat state, T data, Action<T> OnSuccessCallBack, Action OnErrorCallBack)
             {
+                // キャンセル・リトライ後に届いた古い結果は捨てる
+                if (State != NetworkManager.eCtrlState.Working)
+                    return;
                 GetResultInfo(state);
                 switch (state)
                 {
@@ -1234,13 +1237,13 @@ namespace Core.Network
                 {
                     netWork.Dispose();
                     netWork = null;
-                    OnReady();
+                    waitData.Dispose();
                     State = NetworkManager.eCtrlState.Cancel;
                 }
                 else
                 {
-                    if (waitData == null)
-                        OnReady();
+                    if (waitData != null)
+                        waitData.Dispose();
                     State = NetworkManager.eCtrlState.Cancel;
                 }
             }

@@ -207,11 +207,13 @@ namespace Core.Network
                     case eCtrlState.Wait:
                     case eCtrlState.Ready:
                     case eCtrlState.Working:
+                    case eCtrlState.Redirect:
                         this.NowNetCtrl.Cancel();
                         break;
                     case eCtrlState.End:
                     case eCtrlState.Error:
                     case eCtrlState.Cancel:
+                    case eCtrlState.APIError:
                         this.NowNetCtrl = null;
                         break;
                 }
@@ -322,7 +324,7 @@ namespace Core.Network
             UIPopupWindow.OpenTemplate(
                 UIPopupWindow.Type.OK,
                 "引き継ぎ完了",
-                "引き継ぎが正常終了に完了しました。\nこの端末のデータは初期化されます。引き継ぎに覚えがない場合は問い合わせをお願いします。\n{0}",
+                string.Format( "引き継ぎが正常終了に完了しました。\nこの端末のデータは初期化されます。引き継ぎに覚えがない場合は問い合わせをお願いします。\n{0}", info.apiErrMsg ),
                 null,
                 close,
                 null
