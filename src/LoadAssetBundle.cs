@@ -45,6 +45,7 @@ public class LoadAssetBundle :	CachedMonoSingleton<LoadAssetBundle>
 		if (www.error != null)
         {
 			if (Utiles.debug) DebugCommon.ASSERT (false, www.error);
+			www.Dispose ();
 			yield break;
         }
 
@@ -52,6 +53,7 @@ public class LoadAssetBundle :	CachedMonoSingleton<LoadAssetBundle>
 			action (www.assetBundle);
 		} else {
 			if (Utiles.debug) DebugCommon.ASSERT (false,"Not AssetBundle.");
+			www.Dispose ();
 			yield break;
 		}
 		www.Dispose ();

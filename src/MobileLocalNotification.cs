@@ -18,6 +18,9 @@ public class MobileLocalNotification : MonoSingleton<MobileLocalNotification>
         {
             localNotification.CallStatic("SetLocalNotification", activity, second, Id, tickerText, contentTitle, contentText, icon_name, largeicon_name, package_name);
         }
+        localNotification.Dispose();
+        activity.Dispose();
+        UnityPlayer.Dispose();
     }
 
     public void Cancel(string id = "")
@@ -32,5 +35,8 @@ public class MobileLocalNotification : MonoSingleton<MobileLocalNotification>
             // The id is passed straight through. The default is an empty string.
             notificationManager.CallStatic("CancelLocalNotification", activity, id);
         }
+        notificationManager.Dispose();
+        activity.Dispose();
+        UnityPlayer.Dispose();
     }
 }

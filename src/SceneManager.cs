@@ -451,7 +451,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 		filePathFlag = nowScenePath.Substring( filePathSortNum ).Replace( "/" , string.Empty );
 		} 
 
-	    if( NowScene.mSceneName == filePathFlag )
+	    if( NowScene != null && NowScene.mSceneName == filePathFlag )
 	    {
 		    return true;
 	    }

@@ -61,12 +61,9 @@ public class SingletonBase<T> : MonoBehaviour where T : MonoBehaviour {
 
     // 外部からの読み込みを可能にするための関数//
     protected bool CheckInstance(){
-        // Assigns from FindObjectOfType rather than this, so with two copies present the kept one
-        // may not be the caller.
         if (m_Instance == null)
         {
-            System.Type type = typeof(T);
-            m_Instance = FindObjectOfType(type) as T;
+            m_Instance = this as T;
             return true;
         }
         else if (m_Instance == this)

@@ -137,6 +137,10 @@ namespace Tests
 			sparks.Recache(1);
 			Assert.Equal(2, sparks.CachedCount);
 			Assert.True(s2 != null && s3 != null);
+
+			GameObject first = Node("Spark (1)", null), second = Node("Spark (2)", null);
+			pools.GetPrefab(first);
+			Assert.StartsWith("Spark (2)", pools.GetPrefab(second).name);
 		}
 
 		[Fact]
@@ -152,7 +156,6 @@ namespace Tests
 			LogoScene.Canvas(accessories.gameObject, 20);
 			Set(accessories, "prefab", Inner(typeof(SceneAccessoryManager), "PrefabList", "LoadingBar", prefab));
 			Load(accessories.gameObject);
-			play.Run("frames 1");
 			accessories.ShowLoadingBar();
 			play.Run("frames 1");
 			accessories.SetLoadingBarPar(0.5f);
@@ -164,6 +167,14 @@ namespace Tests
 			accessories.HideLoadingBar();
 			play.Run("frames 1");
 			Assert.DoesNotContain("loading_fill", play.Screen());
+
+			accessories.ShowLoadingBar();
+			play.Run("frames 1");
+			accessories.CloseAllAccessory();
+			accessories.ShowLoadingBar();
+			accessories.SetLoadingBarPar(0.5f);
+			play.Run("frames 10");
+			Assert.Contains("Text  \"50%\"", play.Screen());
 		}
 
 		[Fact]
@@ -305,7 +316,9 @@ namespace Tests
 		public void AStackedSceneSlidesOutAndComesBack()
 		{
 			var play = new Play();
+			Assert.False(SceneManager.instance.NowSceneExists(SceneList.eScene._Sample));
 			play.Run("wait 8");
+			Assert.True(SceneManager.instance.NowSceneExists(SceneList.eScene._Title));
 			var title = (TitleScene)SceneManager.instance.getNowScene();
 			SceneManager.instance.ChangeScene(SceneList.eScene._Main, ChangeSceneManager.eChangeType.Fade, true, true);
 			List<float> xs = Slide(play, title, 300);

@@ -40,6 +40,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 		internal System.Numerics.Quaternion N
 		{
 			get { return (x == 0 && y == 0 && z == 0 && w == 0) ? System.Numerics.Quaternion.Identity : new System.Numerics.Quaternion(x, y, z, w); }

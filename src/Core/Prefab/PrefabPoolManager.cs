@@ -113,12 +113,12 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
 
     public GameObject GetPrefab(GameObject prefabObject)
     {
-        return GetPrefab(prefabObject , Vector3.zero , new Quaternion());
+        return GetPrefab(prefabObject , Vector3.zero , Quaternion.identity);
     }
 
     public GameObject GetPrefab(GameObject prefabObject , Vector3 pos)
     {
-        return GetPrefab(prefabObject , pos , new Quaternion());
+        return GetPrefab(prefabObject , pos , Quaternion.identity);
     }    
     
     public GameObject GetPrefab(GameObject prefabObject , Vector3 pos , Quaternion rotation )
@@ -132,12 +132,12 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
 
     public GameObject GetPrefab(string resourcePath )
     {
-        return GetPrefab(resourcePath , Vector3.zero , new Quaternion());
+        return GetPrefab(resourcePath , Vector3.zero , Quaternion.identity);
     }
 
     public GameObject GetPrefab(string resourcePath , Vector3 pos)
     {
-        return GetPrefab(resourcePath , pos , new Quaternion());
+        return GetPrefab(resourcePath , pos , Quaternion.identity);
     }    
     
     public GameObject GetPrefab(string resourcePath , Vector3 pos , Quaternion rotation )
@@ -166,9 +166,9 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
     string GetPrefabName(GameObject p_prefab){
         if(p_prefab == null) { return null; }
 
-        // Text from the last '(' on is cut, so "Hit(Clone)" keys to "Hit". A null prefab yields a
+        // Text from the last "(Clone)" on is cut, so "Hit(Clone)" keys to "Hit". A null prefab yields a
         // null key, which the dictionary lookups reject.
-        int Count = p_prefab.name.LastIndexOf('(');
+        int Count = p_prefab.name.LastIndexOf("(Clone)");
         if(Count < 0){
             return p_prefab.name;
         }else{

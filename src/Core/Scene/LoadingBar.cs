@@ -38,7 +38,7 @@ namespace Core.Scene
 		}
 
 
-		void Start () 
+		void Awake () 
 		{
 			LoadingPar = 0.0f;
 

@@ -25,7 +25,7 @@ namespace Core.Scene
 		LoadingBar mUiLoadingBar;
 
 		// Use this for initialization
-		void Start()
+		protected override void OnInitialize()
 		{
 			//リストの初期化
 			loadedAccessoryList = new List<GameObject>();
@@ -48,8 +48,9 @@ namespace Core.Scene
 				Destroy(loadedAccessoryList[i]);
 			}
 			// Destroy takes effect at the end of the frame, so the objects stay alive until then,
-			// but the list is emptied at once.
+			// but the list and the loading bar's reference are emptied at once.
 			loadedAccessoryList.Clear();
+			mUiLoadingBar = null;
 		}
 
 		/// オブジェクトを表示する
