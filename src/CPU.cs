@@ -290,12 +290,20 @@ public class CPU : MonoBehaviour
                     if (SingletonBase<CardManager>.instance.STOCK_NUM <= 0)
                     {
                         Pass();
+                        if (joker)
+                        {
+                            card[joker_number].CARD_INFO.joker = true; //ジョーカーの使用を解除
+                        }
                         yield break;
                     }
                 }
                 else
                 {
                     Pass();
+                    if (joker)
+                    {
+                        card[joker_number].CARD_INFO.joker = true; //ジョーカーの使用を解除
+                    }
                     yield break;
                 }
             }
@@ -322,9 +330,7 @@ public class CPU : MonoBehaviour
                     while (SelectCardNum(ref set_number, list, card) == false)
                     {
                         set_number++;
-                        // The walk stops one card before the end, so the last index is never tried
-                        // here.
-                        if (set_number >= card.Count - 1)   // 一番後ろにたどり着いた場合はパスする
+                        if (set_number >= card.Count)   // 一番後ろにたどり着いた場合はパスする
                         {
                             Pass();
                             if (joker)
@@ -502,10 +508,10 @@ public class CPU : MonoBehaviour
                                 }
                             }
                         }
-                        // Stopping at a <= 0 means index 0 is never accepted on this reverse path.
-                        if (a <= 0)
+                        if (a < 0)
                             break;
 
+                        b = true;
                         for (int c = 0; c < list.Count; c++)
                         {
                             if (chain[c])
@@ -544,6 +550,7 @@ public class CPU : MonoBehaviour
                         if (a >= list.Count)
                             break;
 
+                        b = true;
                         for (int c = 0; c < list.Count; c++)
                         {
                             if (chain[c])
@@ -749,7 +756,8 @@ public class CPU : MonoBehaviour
     //カードを設定（特殊状態、禁止カード用）
     private void SelectTaboo(List<Card> list)
     {
-        SingletonBase<CardManager>.instance.ResetHandInfo();
+        // The staged cards go back to the hand, so that a card among them can be chosen again.
+        SingletonBase<CardManager>.instance.ReturnHand();
         int select_number = 99;
         // Under a revolution this becomes 12 - 12 = 0, so the middle match is on number 0 instead
         // of 12.
@@ -800,7 +808,6 @@ public class CPU : MonoBehaviour
         //場にカードが出ている場合は飛ばす
         if (card[set].CARD_STATE == Card.STATE.NONE || card[set].CARD_STATE == Card.STATE.IN_FIELD)
         {
-            set = set + 1;              //次のカードに移動し、パスする条件になる。
             return false;
         }
 

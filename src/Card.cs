@@ -866,9 +866,10 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 	public void ObjectFinalize()
 	{
 		//配列分だけ削除
+		// The back image of the human's cards may already be gone through ReleaseCardBack.
 		for (int i = 0; i < m_ImageNum; i++)
 		{
-			DestroyObject (m_Image [i]);
+			if( m_Image [i]){ DestroyObject (m_Image [i].gameObject);}
 		}
 	}
 

@@ -763,9 +763,10 @@ public class CardManager : SingletonBase<CardManager> {
                 number = m_PlayerCard[player_id][i].CARD_INFO.number;
 
                 for (int j = i + 1; j < m_PlayerCard[player_id].Count; ++j) {
-                    // The state check is on card i, not card j. The scan stops at the first
-                    // different number, which relies on the hand being sorted.
-                    if (number == m_PlayerCard[player_id][j].CARD_INFO.number && m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.IN_FIELD) {
+                    // Cards already played stay listed until the field is cleared and are no
+                    // partners. The scan stops at the first different number or played card,
+                    // which relies on the hand being sorted.
+                    if (number == m_PlayerCard[player_id][j].CARD_INFO.number && m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.IN_FIELD && m_PlayerCard[player_id][j].CARD_STATE != Card.STATE.IN_FIELD) {
                         ++count;
                         change[j] = true;
                     } else {
@@ -992,9 +993,11 @@ public class CardManager : SingletonBase<CardManager> {
     // 手札を確認
     public void ResetHandCheck(int player_id) {
         if (!m_CheckFlag) { return; }
-        // With nothing picked up, the flags from the turn-start check are shown as they are.
+        // With nothing picked up, the flags from the turn-start check are shown as they are, and
+        // nothing picked is forbidden, so the warning (which holds back PASS) goes.
         if (m_StockNum <= 0) {
             ChangeCardFade(m_PlayerCardCheck, player_id);
+            SetTabooMessage(false);
         } else {
             int list_count = m_PlayerCard[player_id].Count;
             Rule.Field field = m_Rule.FIELD_INFO;
@@ -2454,7 +2457,7 @@ public class CardManager : SingletonBase<CardManager> {
 
     public void ResetTrsuhCard() {
         foreach (Card card in m_TrushCard) {
-            DestroyObject(card);
+            DestroyObject(card.gameObject);
         }
         m_TrushCard.Clear();
     }

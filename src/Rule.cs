@@ -254,11 +254,10 @@ public class Rule : MonoBehaviour
                     int check = 0;
                     for (int i = 0; i < 4; i++) {
                         if (prev_mark[i] > 0 && prev_mark[i] == now[i]) {
-                            check++;
+                            check += now[i];
                         }
                     }
-                    // check counts suits, not cards, so it reaches card_num only if every card has
-                    // a different suit matching the previous play.
+                    // check counts the cards whose suits match the previous play suit for suit.
                     if (check == card_num)
                     {
                         mark = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,8 @@ namespace Tests
 			rule.FieldUpdate(Cards2(2, H, 0, H, 1, H));
 			Assert.True(f.chain);
 			Assert.Equal(2, f.prev_number);	// a run keeps its strongest
+			rule.FieldUpdate(Cards2(4, H, 2, H, 3, H));	// a run of the same suit again locks it
+			Assert.True(f.sibari);
 			rule.FieldUpdate(Cards2(10, H, 10, S, 10, D, 10, C));
 			Assert.True(f.revolution && Badge(FieldExtra.EXTRA.REVOLUTION));
 			Assert.Equal("REVOLUTION", EffectsSeen());	// its cut-in plays; the next ones queue behind it
@@ -102,6 +105,102 @@ namespace Tests
 			Until(() => GameManager.instance.m_MoveCardNum >= 7, 5);
 			Assert.Contains(strongest, Cards.GetPlayerCard(0));
 			Assert.Equal(new[] { 15, 13, 12, 13 }, Enumerable.Range(0, 4).Select(n => Cards.GetPlayerCard(n).Count));
+		}
+
+		[Fact]
+		public void AHandedCardTurnsTheShortWayToItsSeat()
+		{
+			Table();
+			GameManager.instance.PAUSE = true;
+			Card weakest = Cards.GetPlayerCard(0)[0];	// fanned at 30 degrees, going to the seat at 270
+			Cards.SettingTrade(0, 1, RANK.DAIHUCOU, Vector2.zero, m_Player[1].RECT.transform.eulerAngles.z, false, Cards.GetPlayerTransform(1), true);
+			for (int i = 0; i < 30; i++)
+			{
+				Engine.Step();
+				Assert.False(weakest.RECT.transform.eulerAngles.z is > 40 and < 260, "turned through " + weakest.RECT.transform.eulerAngles.z);
+			}
+		}
+
+		[Fact]
+		public void ClearingThePileAndACardsImagesRemovesTheirObjects()
+		{
+			var play = Table();
+			play.Run("tap Player0Card13\nwait 0.3");
+			GameManager.instance.PAUSE = true;
+			play.Run("tap THROW\nwait 1");
+			GameObject thrown = Cards.GetPlayerCard(0).Single(c => c.CARD_STATE == Card.STATE.IN_FIELD).gameObject;
+			Cards.ResetTrsuhCard();
+			Card held = Cards.GetPlayerCard(0)[0];
+			GameObject[] images = Enumerable.Range(0, held.transform.childCount).Select(i => held.transform.GetChild(i).gameObject).ToArray();
+			held.ObjectFinalize();
+			Engine.Step();
+			Assert.True(thrown == null);
+			Assert.All(images, image => Assert.True(image == null));
+		}
+
+		/// <summary>Seat 1 at the top level, where every chance is 100, holding these cards (number and mark, -1 the joker,
+		/// the given ones already played) takes its turn on a field of prevNum cards of number 0.</summary>
+		static List<Card> CpuTurn(int prevNum, int[] played, params int[] numberMark)
+		{
+			var hand = Cards.GetPlayerCard(1);
+			hand.RemoveRange(numberMark.Length / 2, hand.Count - numberMark.Length / 2);
+			for (int i = 0; i < hand.Count; i++)
+			{
+				hand[i].CARD_INFO.joker = numberMark[2 * i + 1] < 0;
+				hand[i].CARD_INFO.number = hand[i].CARD_INFO.joker ? 13 : numberMark[2 * i];
+				hand[i].CARD_INFO.mark = hand[i].CARD_INFO.joker ? MARK.NONE : (MARK)numberMark[2 * i + 1];
+				hand[i].CARD_STATE = played.Contains(i) ? Card.STATE.IN_FIELD : Card.STATE.WAIT;
+			}
+			m_Player[1].gameObject.GetComponentInChildren<CPU>().CPU_LEVEL = 9;
+			Cards.GetFieldInfo().prev_card_num = prevNum;
+			m_TurnNumber = 1;
+			m_Player[1].AIAction();
+			Until(() => UI.GetShowPassFlag(1) || Cards.TRUSH_NUM > 0, 3);
+			return hand;
+		}
+
+		static int[] Thrown(List<Card> hand) { return Enumerable.Range(0, hand.Count).Where(i => hand[i].CARD_STATE == Card.STATE.IN_FIELD).ToArray(); }
+
+		[Fact]
+		public void ACpuLeadPlaysTheSetOutsideItsRunACardWithTheJokerOrItsLast2()
+		{
+			Table();
+			GameManager.instance.PAUSE = true;
+			var hand = CpuTurn(0, new int[0], 0, S, 1, S, 2, S, 2, H, 4, D, 4, C, 6, H, 7, D, 8, C, 9, H, 10, D, 11, C, 12, S);
+			Assert.Equal(new[] { 4, 5 }, Thrown(hand));	// the 2 of hearts would break the run; the pair of 4s does not
+			Table();
+			GameManager.instance.PAUSE = true;
+			hand = CpuTurn(0, new int[0], 0, S, 1, S, 2, S, 4, H, 6, D, 13, -1);
+			Assert.Equal(new[] { 3, 5 }, Thrown(hand));	// the 4 with the joker as a pair, not a pass
+			Table();
+			GameManager.instance.PAUSE = true;
+			Assert.Equal(new[] { 0 }, Thrown(CpuTurn(0, new int[0], 12, S)));	// forbidden to end on, but nothing else is left
+		}
+
+		[Fact]
+		public void AHumanLeftWithForbiddenCardsCanPassAfterTryingOne()
+		{
+			var play = Table();
+			var hand = Cards.GetPlayerCard(0);
+			hand.RemoveRange(2, hand.Count - 2);
+			for (int i = 0; i < 2; i++) { hand[i].CARD_INFO.number = 12; hand[i].CARD_INFO.mark = (MARK)i; hand[i].CARD_INFO.joker = false; }
+			Cards.GetFieldInfo().prev_card_num = 1;
+			m_GameState = GAME_STATE.CHECK;
+			play.Run("wait 0.5\ntap Player0Card0\nwait 0.5");
+			Assert.True(EffectManager.instance.GetTabooMessageActive());	// the 2 left over would be forbidden
+			play.Run("tap Player0Card0\nwait 0.5\ntap PASS\nframes 2");
+			Assert.Equal(1, m_TurnNumber);
+		}
+
+		[Fact]
+		public void PlayedCardsAreNoPartnersAndAPassingCpuKeepsItsJoker()
+		{
+			Table();
+			GameManager.instance.PAUSE = true;
+			var hand = CpuTurn(2, new[] { 0, 1, 4 }, 0, S, 0, H, 1, D, 3, H, 3, C, 4, S, 5, C, 6, D, 7, C, 8, H, 9, S, 9, H, 13, -1);
+			Assert.True(UI.GetShowPassFlag(1));	// with ten cards held the joker is not used yet
+			Assert.True(hand[12].CARD_INFO.joker);
+			Assert.False(Cards.CheckCPUPlural(Cards.GetFieldInfo(), 1, false)[3]);	// its partner is on the field
 		}
 
 		[Fact]

@@ -38,12 +38,16 @@ public static class Mathe{
     }
     //角度を求める//
     public static float GetNearAngle(float begin, float to){      //角度スタート、角度エンド//
-       // Signed turn from begin to to; when begin is more than 180 past to it wraps by 360, e.g.
-       // begin 350, to 10 gives 20.
+       // Signed turn from begin to to; when one is more than 180 past the other it wraps by 360,
+       // e.g. begin 350, to 10 gives 20 and begin 10, to 350 gives -20.
        float num = 180.0f + to;
        if (begin > num)
        {
             num = 360.0f + to - begin;
+       }
+       else if (begin < to - 180.0f)
+       {
+            num = to - begin - 360.0f;
        }
        else
        {
