@@ -251,7 +251,7 @@ public class TitleScene : SceneBase
 
 				// The unlock window opens only when at least 30 plays are recorded and SERCRET is
 				// still false.
-				if(GameManager.instance.PLAY_COUNT >= 30 && !GameManager.instance.SERCRET)
+				if(GameManager.instance.PLAY_COUNT >= common.Value.sercret_game_num && !GameManager.instance.SERCRET)
 				{
 					CheckPlayCount();
 				}
@@ -281,7 +281,7 @@ public class TitleScene : SceneBase
 		yield return Ninja.JumpToUnity;
 		// The BGM is faded out over 0.5 s, and the save data is written while still on the Unity
 		// thread.
-		SoundManager.instance.StopBGM(0.5f);
+		SoundManager.instance.StopBGM(common.Value.bgm_fade_frame);
         GameManager.instance.SaveDataFile();
 		yield return Ninja.JumpBack;
 		yield return 0;
@@ -336,7 +336,7 @@ public class TitleScene : SceneBase
 		}
 		
 		// BGM音量設定
-		SoundManager.instance.SetBgmVolume(0.4f);
+		SoundManager.instance.SetBgmVolume(common.Value.bgm_volume);
 		// The default volume of 0.4 is set first and then overridden with 0 when the BGM rule is
 		// off.
 		if(!GameManager.instance.GetRuleFlag(GameManager.eRULE.BGM_PLAY))
@@ -391,7 +391,7 @@ public class TitleScene : SceneBase
                 m_BgmFrame = 0f;
                 m_BgmResetWaitFlag = true;
                 // Stopping sets the wait flag. The replay comes from the else branch after 1 s.
-                SoundManager.instance.StopBGM(0.5f);
+                SoundManager.instance.StopBGM(common.Value.bgm_fade_frame);
 			}
         } else {
             // The 1 s gap is longer than the 0.5 s stop fade, so the fade finishes before the
@@ -404,7 +404,7 @@ public class TitleScene : SceneBase
                 if (GameManager.instance.GetRuleFlag(GameManager.eRULE.BGM_PLAY)) {
                     // The volume is restored before replaying, in case it was changed during the
                     // stop.
-                    SoundManager.instance.SetBgmVolume(0.4f);
+                    SoundManager.instance.SetBgmVolume(common.Value.bgm_volume);
                 }
                 SoundManager.instance.PlayBGM(SoundTable.eBGM.Title, 0.4f, true);
             }

@@ -40,7 +40,7 @@ public class TitleVitalManager : MonoBehaviour
     public void ShowStart()
     {
         this.transform.localScale = Vector3.one;
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < common.Value.max_vital; i++) {
 			m_Vital[i].ANIMATION = true;
 		}
     }
@@ -52,8 +52,8 @@ public class TitleVitalManager : MonoBehaviour
     void Start()
     {
 		// The slot count is fixed at 5, and every loop in this class assumes 5 elements.
-		m_Vital = new Vital[5];
-		for (int i = 0; i < 5; i++) {
+		m_Vital = new Vital[common.Value.max_vital];
+		for (int i = 0; i < common.Value.max_vital; i++) {
 			m_Vital[i] = (Instantiate(_vital_prefab) as GameObject).GetComponent<Vital>();
 			m_Vital[i].RECT.SetParent(this.transform);
 			// Slots are laid out along x from the base position. For example, with _vital_space
@@ -83,7 +83,7 @@ public class TitleVitalManager : MonoBehaviour
 	{
 		// Each frame, the slots are brought back into line with VITAL, so changes made elsewhere
 		// show up without a call here.
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < common.Value.max_vital; i++) {
 			if (i < GameManager.instance.VITAL) {
 				if (!m_Vital[i].gameObject.activeSelf) {
 					m_Vital[i].gameObject.SetActive(true);
@@ -98,7 +98,7 @@ public class TitleVitalManager : MonoBehaviour
 
         // The fraction is truncated before taking the remainder mod 900. For example, TIME 1000.7
         // gives 1000 % 900 = 100.
-        int rest_time = (int)GameManager.instance.TIME % 900;
+        int rest_time = (int)GameManager.instance.TIME % common.Value.recovery_second;
         _time_text.text = Mathe.SettingTime(rest_time);
     }
     #endregion //--- MonoBehaviour 継承
