@@ -6,7 +6,7 @@ public class CodeWindow : WindowBase {
 	{
 		WindowInitialze ();
 		// Starts hidden; CodeButton.OpenWindow activates it before scaling it in.
-		m_Interval = 0.2f;
+		m_Interval = common.Value.window_interval;
 		m_ActiveFlag = false;
 		gameObject.SetActive( false );
 	}

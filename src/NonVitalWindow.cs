@@ -53,7 +53,7 @@ public class NonVitalWindow : MonoBehaviour {
 
 	public UnityEngine.UI.Text _point_button_text;
 
-	public float _interval = 0.2f;
+	public float _interval = common.Value.window_interval;
 	
 	#region //default -> 0
 	private readonly string m_default_point_button_text = "消費する";

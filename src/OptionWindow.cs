@@ -51,10 +51,10 @@ public class OptionWindow : MenuBase
 		}
 
 		// Index 9 is the hidden-rule button, so at least ten options have to exist.
-		m_Button[9].gameObject.SetActive( true );
+		m_Button[(int)GameManager.eRULE.SECRET].gameObject.SetActive( true );
 
 		// 最強縛りを解放する.
-		m_Button[9].SercretButtonFade( open );
+		m_Button[(int)GameManager.eRULE.SECRET].SercretButtonFade( open );
 	}
 
 
@@ -154,7 +154,7 @@ public class OptionWindow : MenuBase
 			int		num		=transform.childCount;
 
 			// 最強縛りのボタンを非表示状態からスタートさせる。
-			m_Button[9].SettingAlpha( false );
+			m_Button[(int)GameManager.eRULE.SECRET].SettingAlpha( false );
 
 			// オプションコントローラーを一番後ろに行かせる。
 			_code_object.transform.SetSiblingIndex( num );
@@ -162,7 +162,7 @@ public class OptionWindow : MenuBase
 		else
 		{
 			// 最強縛りを表示する。
-			m_Button[9].SettingAlpha( true );
+			m_Button[(int)GameManager.eRULE.SECRET].SettingAlpha( true );
 
 			// オプションコントローラーを削除する。
 			Object.Destroy( _code_object.gameObject );

@@ -133,6 +133,6 @@ public class ShowCodeWindow : WindowBase
 		// 初期化.
 		WindowInitialze();
 		// Fixed open and close time of 0.2 seconds.
-		m_Interval		=0.2f;
+		m_Interval		=common.Value.window_interval;
 	}
 }

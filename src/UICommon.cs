@@ -37,7 +37,7 @@ public class UICommon : MonoBehaviour {
 		canvasScaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
 		// Layout is authored for 640x1136; Expand keeps that whole rectangle visible on any aspect
 		// ratio.
-		canvasScaler.referenceResolution = new Vector2(640f, 1136f);
+		canvasScaler.referenceResolution = common.Value.default_canvas_size;
 		canvasScaler.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
 
 		graphicRaycaster = gameObject.GetComponent<GraphicRaycaster>();
