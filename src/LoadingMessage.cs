@@ -10,7 +10,7 @@ public class LoadingMessage : AlphaBase {
 
 	public float _speed;
 
-	private float m_TimerLimit;
+	private float m_Timer;
 
 	private float m_Height;
 
@@ -33,7 +33,7 @@ public class LoadingMessage : AlphaBase {
 	/// </summary>
 	public void Reset(){
 		m_Frame = 0.0f;
-		m_TimerLimit = 0.0f;
+		m_Timer = 0.0f;
 		m_AlphaFlag = true;
 		m_AlphaActive = true;
 		m_Color = common.Value.clear_color;
@@ -117,8 +117,8 @@ public class LoadingMessage : AlphaBase {
 	}
 
 	private void TimerUpdate(){
-		if(m_TimerLimit < m_limit){
-			m_TimerLimit += Time.deltaTime;
+		if(m_Timer < m_limit){
+			m_Timer += Time.deltaTime;
 		}else{
 			SingletonBase<GameManager>.instance.CompleteVideoShow(false);
 		}
