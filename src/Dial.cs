@@ -85,7 +85,7 @@ public class Dial : PopupContentBase {
 			// One entry per year from 1900 to the current year inclusive, so entry index equals
 			// year minus 1900.
 			int length = now_year - Dial.YEAR_MIN;
-			int last_year = 0;
+			int default_year_index = 0;
 			for(int i = 0; i <= length; ++i)
 			{
 				GameObject DiealObj = (GameObject)GameObject.Instantiate(Prefabs.DialYearText);
@@ -97,11 +97,11 @@ public class Dial : PopupContentBase {
 				// Index of the default year, used to start the dial there.
 				if(Dial.YEAR_MIN + i == DEFAULT_YEAR)
 				{
-					last_year = i;
+					default_year_index = i;
 				}
 			}
 			// Moves instantly so the dial opens on the default year rather than sliding there.
-			Dial_Year_Content.GetComponentInParent<DialRect>().SetId(last_year, true);
+			Dial_Year_Content.GetComponentInParent<DialRect>().SetId(default_year_index, true);
 		}
 		{	// 月を表示
 			// Twelve entries, index 0 is month 1.
