@@ -249,8 +249,7 @@ public class NonVitalWindow : MonoBehaviour {
 		_object_prefab[(int)OBJECT.SHOW_BUTTON].gameObject.SetActive(false);
 
 		UnityEngine.UI.Text point_text = _object_prefab[(int)OBJECT.SHOW_POINT].GetComponent<UnityEngine.UI.Text>();
-		string point = m_point_show+SingletonBase<GameManager>.instance.MY_POINT;
-		point_text.text = point;
+		point_text.text = m_point_show+SingletonBase<GameManager>.instance.MY_POINT;
 		
 		UnityEngine.UI.Text window_text = _object_prefab[(int)OBJECT.TEXT].GetComponent<UnityEngine.UI.Text>();
 		window_text.text = m_point_text;
@@ -305,8 +304,7 @@ public class NonVitalWindow : MonoBehaviour {
 		WindowBase window = _object_prefab[(int)OBJECT.WINDOW].GetComponent<WindowBase>(); 
 		// Waits for the window's scale time plus _interval so any scale-down from PushShowButton
 		// has finished before the result is shown.
-		float wait = window.INTERVAL + _interval;
-		yield return new WaitForSeconds(wait);
+		yield return new WaitForSeconds(window.INTERVAL + _interval);
 		_object_prefab[(int)OBJECT.WINDOW].gameObject.SetActive(true);
 		_object_prefab[(int)OBJECT.TITLE_TEXT].gameObject.SetActive(true);
 		_object_prefab[(int)OBJECT.TITLE_TEXT].transform.localPosition = m_default_title_text_pos;		

@@ -108,8 +108,7 @@ public class TutorialWindow : MenuBase {
     private void PageUpdate()
     {
         // The page number is shown 1-based. For example, index 0 of 4 pages shows "1/4".
-        string page = (m_PageNum + 1) + "/" + m_MaxpageNum;
-        _page_prefab.text = page;
+        _page_prefab.text = (m_PageNum + 1) + "/" + m_MaxpageNum;
     }
 
     #region --- MonoBehaviour 継承
