@@ -9,7 +9,7 @@ using RULE = GameManager.eRULE;
 
 namespace Tests
 {
-	/// <summary>The title scene's jobs, each from the start through typed input.</summary>
+	/// <summary>The title scene's features, each from the start through typed input.</summary>
 	public class TitleTests
 	{
 		const string Failed = "入力失敗\n入力されたコードが\n正しくありません", Succeeded = "入力成功!!\nシークレットセリフが\n解放されました";
