@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Ads, offers, background and resume, system settings (jobs 16, 17, 18, 20).</summary>
+	/// <summary>Ads, offers, background and resume, system settings.</summary>
 	public class DeviceTests
 	{
 		static GameManager GM { get { return GameManager.instance; } }
@@ -25,7 +25,7 @@ namespace Tests
 		static int Calls(string method) { return AndroidDevice.calls.Count(c => c.method == method); }
 
 		[Fact]
-		public void Job16_WatchedVideoGivesOneStamina()
+		public void WatchedVideoGivesOneStamina()
 		{
 			Play play = OutOfStamina();
 			play.Run("tap ShowButton\nframes 4");
@@ -61,7 +61,7 @@ namespace Tests
 		[Theory]
 		[InlineData(true, "tap START\nwait 1\ntap PointButton\nwait 1\ntap PointButton\nwait 1\ntap PointButton", "01_Title/UI/Canvas")]
 		[InlineData(false, "tap START\nwait 8\ntap OfferButton", "04_Main/Canvas")]
-		public void Job17_OfferWallEarningsBecomeVipPointsAndAreSaved(bool noStamina, string open, string canvas)
+		public void OfferWallEarningsBecomeVipPointsAndAreSaved(bool noStamina, string open, string canvas)
 		{
 			var play = new Play();
 			play.Run("wait 10");
@@ -81,7 +81,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job18_BackgroundSchedulesTheNoticeAndSavesForegroundCancelsAndAsksTheBalanceQuitSaves()
+		public void BackgroundSchedulesTheNoticeAndSavesForegroundCancelsAndAsksTheBalanceQuitSaves()
 		{
 			var play = new Play();
 			play.Run("wait 10");
@@ -158,7 +158,7 @@ namespace Tests
 		[Theory]
 		[InlineData("{\"HideNavigation\":true,\"GraphicQuality\":0}", "576x1024", true)]
 		[InlineData("{\"HideNavigation\":false,\"GraphicQuality\":7}", "640x1136", false)]
-		public void Job20_SystemDatChoosesResolutionAndNavigationBar(string systemDat, string resolution, bool hidden)
+		public void SystemDatChoosesResolutionAndNavigationBar(string systemDat, string resolution, bool hidden)
 		{
 			var play = new Play(d => File.WriteAllText(Path.Combine(d, "System.dat"), systemDat));
 			play.Run("wait 1\nbackground\nforeground");

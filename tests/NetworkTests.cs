@@ -9,7 +9,7 @@ using static Core.Network.NetworkManager;
 
 namespace Tests
 {
-	/// <summary>The server API (job 22) against the game server's stand-in, through NetworkManager and the frame loop.</summary>
+	/// <summary>The server API against the game server's stand-in, through NetworkManager and the frame loop.</summary>
 	public class NetworkTests
 	{
 		/// <summary>The game started up to its title, and the server's stand-in, which the client is pointed at.</summary>

@@ -16,7 +16,7 @@ using static Host.Build;
 
 namespace Tests
 {
-	/// <summary>The public parts nothing in the game calls (jobs 23-28), each called here on objects the test builds.</summary>
+	/// <summary>The public parts nothing in the game calls, each called here on objects the test builds.</summary>
 	public class PartsTests
 	{
 		/// <summary>Runs frames, letting real requests and worker threads answer, until done.</summary>
