@@ -88,7 +88,7 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 
 		Debug.Log("[DataStorageInit] Start");
 
-		mOnepar		= 1.0f / (float)ListMax;
+		mOnepar		= 1.0f / ListMax;
 		for( int i = 0; i < ListMax; ++i )
 		{
 			var data = systemList[i];

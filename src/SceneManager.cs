@@ -158,7 +158,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 				{
 					//カメラ調整
 					AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-							(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+							NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 
 					//シーンブラック用カメラオフ
 					m_SceneBlack.SetActive( false );
@@ -174,7 +174,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 			}else{
 				//カメラ調整
 				AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-						(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+						NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 
 				//シーンブラック用カメラオフ
 				m_SceneBlack.SetActive( false );
@@ -215,7 +215,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 
 				//カメラ調整
 				AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-						(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+						NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 
 				//シーン戻し
 				NowScene.SetActive( true );
@@ -240,7 +240,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 				{
 					//カメラ調整
 					AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-							(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+							NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 
 					//シーンブラック用カメラオフ
 					m_SceneBlack.SetActive( false );
@@ -375,7 +375,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 							NowScene = scene;
 							//カメラ調整
 							AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-									(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+									NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 							NowScene.m_SceneState.SetState( SceneBase.eSceneState.Wait );
 						
 							//処理が終わるまで待つ
@@ -404,7 +404,7 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 						NowScene = scene;
 						//カメラ調整
 						AppManager.instance.MainScalableCamera.SetMainCameraScale( 
-								(float)NowScene.GameMainSize_W , (float)NowScene.GameMainSize_H );
+								NowScene.GameMainSize_W , NowScene.GameMainSize_H );
 					NowScene.m_SceneState.SetState( SceneBase.eSceneState.Wait );
 				
 					//処理が終わるまで待つ

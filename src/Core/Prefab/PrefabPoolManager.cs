@@ -124,7 +124,7 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
     public GameObject GetPrefab(GameObject prefabObject , Vector3 pos , Quaternion rotation )
     {
         PrefabPool pool = CreatPoolObj(prefabObject);
-        GameObject PushObj = (GameObject)pool.GetObject(true);
+        GameObject PushObj = pool.GetObject(true);
         PushObj.gameObject.transform.position = pos;
         PushObj.gameObject.transform.rotation = rotation;
         return PushObj;
@@ -143,7 +143,7 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
     public GameObject GetPrefab(string resourcePath , Vector3 pos , Quaternion rotation )
     {
         PrefabPool pool = CreatPoolObj(resourcePath);
-        GameObject PushObj = (GameObject)pool.GetObject(true);
+        GameObject PushObj = pool.GetObject(true);
         PushObj.gameObject.transform.position = pos;
         PushObj.gameObject.transform.rotation = rotation;
         return PushObj;
