@@ -104,8 +104,7 @@ public class Utiles
 	}
 
 	public static string getDeviceModel() {
-		string model = SystemInfo.deviceModel;
-		return model;
+		return SystemInfo.deviceModel;
 	}
 
 	public static int getOSType() {

@@ -1285,9 +1285,7 @@ namespace Core.Network
                 var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
                 byte[] hash = md5.ComputeHash(data);
 
-                string res = BitConverter.ToString(hash).Replace("-", String.Empty).ToLower();
-
-                return res;
+                return BitConverter.ToString(hash).Replace("-", String.Empty).ToLower();
             }
 
             public APIList.eApiList GetApi()
