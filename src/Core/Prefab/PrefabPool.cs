@@ -161,9 +161,9 @@ public class PrefabPool : CachedMonoBehaviour
     private void RenameObject(GameObject renObj , int Index){
         // Text from the first '.' on is replaced, so "Shot(Clone).4" renumbered to 2 becomes
         // "Shot(Clone).2". A dot at position 0 is not treated as a separator.
-        int Count = renObj.name.IndexOf('.');
-        if(Count > 0){
-            string BaseName = renObj.name.Substring( 0 , Count );
+        int dotIndex = renObj.name.IndexOf('.');
+        if(dotIndex > 0){
+            string BaseName = renObj.name.Substring( 0 , dotIndex );
             renObj.name = BaseName + "." + Index;
         }else{
             renObj.name = renObj.name + "." + Index;

@@ -168,11 +168,11 @@ public class PrefabPoolManager : CachedMonoSingleton<PrefabPoolManager>
 
         // Text from the last "(Clone)" on is cut, so "Hit(Clone)" keys to "Hit". A null prefab yields a
         // null key, which the dictionary lookups reject.
-        int Count = p_prefab.name.LastIndexOf("(Clone)");
-        if(Count < 0){
+        int cloneIndex = p_prefab.name.LastIndexOf("(Clone)");
+        if(cloneIndex < 0){
             return p_prefab.name;
         }else{
-            return p_prefab.name.Substring( 0 , Count );
+            return p_prefab.name.Substring( 0 , cloneIndex );
         }
     }
 }
