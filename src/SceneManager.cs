@@ -46,14 +46,14 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 
 
 	//シーン変更(string)
-	public void ChangeScene( string eScene , Core.Scene.ChangeSceneManager.eChangeType type , bool autoFade = true , bool Stack = false )
+	public void ChangeScene( string sceneName , Core.Scene.ChangeSceneManager.eChangeType type , bool autoFade = true , bool Stack = false )
 	{
 		// Order: outgoing effect, then removal of the current scene, then loading the new one.
 		Core.Scene.ChangeSceneManager.instance.ChangeScene( type , () =>
 		{	
 			NowScene_Remove( Stack , false , type , () => 
 			{
-				StartCoroutine( changeScene( eScene , autoFade , Stack ) );           
+				StartCoroutine( changeScene( sceneName , autoFade , Stack ) );           
 			});
 		});
 	}
@@ -64,8 +64,8 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 		{	
 			NowScene_Remove( Stack , false ,  type , () => 
 			{
-				string ChangeScene = System.IO.Path.GetFileNameWithoutExtension( SceneList.GetScenePath( eScene ) );
-				StartCoroutine( changeScene( ChangeScene , autoFade , Stack ) );           
+				string sceneName = System.IO.Path.GetFileNameWithoutExtension( SceneList.GetScenePath( eScene ) );
+				StartCoroutine( changeScene( sceneName , autoFade , Stack ) );           
 			});
 		});
 	}
@@ -445,13 +445,13 @@ public class SceneManager : Core.Base.CachedMonoSingleton<SceneManager>
 		string nowScenePath = SceneList.GetScenePath( sceneId );
 
 		// "A/B/Title" gives "Title"; any extension is kept, unlike the name ChangeScene derives.
-		int filePathSortNum = nowScenePath.LastIndexOf("/");
-		string filePathFlag = nowScenePath;
-		if( filePathSortNum != -1 ){
-		filePathFlag = nowScenePath.Substring( filePathSortNum ).Replace( "/" , string.Empty );
+		int lastSlash = nowScenePath.LastIndexOf("/");
+		string fileName = nowScenePath;
+		if( lastSlash != -1 ){
+		fileName = nowScenePath.Substring( lastSlash ).Replace( "/" , string.Empty );
 		} 
 
-	    if( NowScene != null && NowScene.mSceneName == filePathFlag )
+	    if( NowScene != null && NowScene.mSceneName == fileName )
 	    {
 		    return true;
 	    }
