@@ -96,7 +96,7 @@ namespace UnityEngine
 			Engine.Register(cloneRoot);
 			// The copy wakes as the engine wakes a new object: once it is active in the hierarchy.
 			cloneRoot.OnHierarchyActivated();
-			return original is GameObject ? (Object)cloneRoot : map[original];
+			return original is GameObject ? cloneRoot : map[original];
 		}
 
 		static GameObject CreateShell(GameObject src, Transform parent, Dictionary<Object, Object> map)

@@ -97,8 +97,7 @@ namespace UnityEngine
 			if (o != null) return o;
 			if (type == typeof(GameObject))
 			{
-				var go = new GameObject(System.IO.Path.GetFileName(path), true, false);
-				return go;
+				return new GameObject(System.IO.Path.GetFileName(path), true, false);
 			}
 			var asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = path;
