@@ -24,8 +24,8 @@ public sealed class iTweenCommon : MonoBehaviour
 
         // The x and y axes are tweened as two separate floats, because ValueTo drives one value.
         // Each handler writes only its own axis and keeps the other.
-        iTween.ValueTo(rect.gameObject, iTween.Hash("from", rect.anchoredPosition.x, "to", to.x, "time", time, "EaseType", easetype , "islocal" , islocal , "LoopType", loopType, "onupdate", "x_Handler", "onupdateterget", rect.gameObject));
-        iTween.ValueTo(rect.gameObject, iTween.Hash("from", rect.anchoredPosition.y, "to", to.y, "time", time, "EaseType", easetype , "islocal" , islocal , "LoopType", loopType, "onupdate", "y_Handler", "onupdateterget", rect.gameObject));
+        iTween.ValueTo(rect.gameObject, iTween.Hash("from", rect.anchoredPosition.x, "to", to.x, "time", time, "EaseType", easetype , "islocal" , islocal , "LoopType", loopType, "onupdate", "x_Handler", "onupdatetarget", rect.gameObject));
+        iTween.ValueTo(rect.gameObject, iTween.Hash("from", rect.anchoredPosition.y, "to", to.y, "time", time, "EaseType", easetype , "islocal" , islocal , "LoopType", loopType, "onupdate", "y_Handler", "onupdatetarget", rect.gameObject));
 
         // Looping tweens keep the component. One-shot tweens remove it half a second after the
         // tween time.

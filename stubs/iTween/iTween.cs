@@ -39,7 +39,7 @@ public class iTween : MonoBehaviour
 		t.m_From = Convert.ToSingle(Get(args, "from") ?? 0f);
 		t.m_To = Convert.ToSingle(Get(args, "to") ?? 0f);
 		t.m_OnUpdate = Get(args, "onupdate") as string;
-		t.m_OnUpdateTarget = (Get(args, "onupdateterget") ?? Get(args, "onupdatetarget")) as GameObject ?? target;
+		t.m_OnUpdateTarget = Get(args, "onupdatetarget") as GameObject ?? target;
 	}
 
 	/// <summary>Moves the position (localPosition with "islocal") to "x"/"y"/"z" or "position"; other axes stay.</summary>
