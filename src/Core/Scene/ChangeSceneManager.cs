@@ -70,7 +70,7 @@ namespace Core.Scene
 			m_State = eState.Out;
 			if( m_Effect != null ){
 				m_Effect.gameObject.SetActive( true );
-				m_Effect.St();
+				m_Effect.Setup();
 				m_Effect.Init();
 			}
 		}

@@ -25,9 +25,9 @@ namespace Core.Scene
 		///   <para>初期化</para>
 		///   <br>1.自身のレクトトランスフォームの取得</br>
 		/// </summary>
-		public void St()
+		public void Setup()
 		{
-			// After St runs, rectTransform is never null, because one is added when it is missing.
+			// After Setup runs, rectTransform is never null, because one is added when it is missing.
 			rectTransform = gameObject.GetComponent<RectTransform>();
 			if (rectTransform == null)
 			{
