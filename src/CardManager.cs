@@ -92,7 +92,7 @@ public class CardManager : SingletonBase<CardManager> {
     [SerializeField]
     public List<Card>[] m_PlayerCard; // プレイヤーの手札
 
-    static System.Comparison<Card> vr; // ソート
+    static System.Comparison<Card> sort_comparison; // ソート
 
     /// <summary>
     /// プレイヤーが出せるカードを表示
@@ -445,13 +445,13 @@ public class CardManager : SingletonBase<CardManager> {
         int num = (int)max_hand - none_num;
 
         float std_x = -_pos_space + -_add_space * num;
-        float keta = 0;
+        float angle_step = 0;
         if (odd_num > 0) {
             // The angle step only applies when odd_num is above 0. For example, with a 30 degree
             // _sort_move_angle and 8 slots, each slot turns by 7.5 degrees.
-            keta = _sort_move_angle * 2 / max_hand;
+            angle_step = _sort_move_angle * 2 / max_hand;
         } else {
-            keta = 0;
+            angle_step = 0;
         }
 
         float space_x = -std_x * 2 / max_hand;
@@ -459,7 +459,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         float standard = 0.0f;
         for (int i = 0; i < (int)max_hand; ++i) {
-            m_CardAngle[i] = keta * i;
+            m_CardAngle[i] = angle_step * i;
 
             // Pulls the fan back toward the centre by a share of _table_offset that grows with the
             // number of held cards.
@@ -2217,7 +2217,7 @@ public class CardManager : SingletonBase<CardManager> {
         // The loop below keeps the last non-null slot's player, so every picked card is assumed to
         // belong to one player.
         if (m_StockNum <= 0) { return true; }
-        int inf = 0;
+        int rest_num = 0;
         int taboo_num = 0;
 
         int pre_number = 0;
@@ -2236,13 +2236,13 @@ public class CardManager : SingletonBase<CardManager> {
             }
         }
 
-        // inf counts cards that would be left in hand after this play.
+        // rest_num counts cards that would be left in hand after this play.
         for (int i = 0; i < m_PlayerCard[player_id].Count; ++i) {
             if (m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.IN_FIELD &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.SELECT &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.SELECT2 &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.MOVE) {
-                ++inf;
+                ++rest_num;
             }
         }
 
@@ -2283,11 +2283,11 @@ public class CardManager : SingletonBase<CardManager> {
         }
 
         // Blocks the play when every card left in hand is one of these ending cards.
-        if (inf == taboo_num && inf > 0) { // 都落ち
+        if (rest_num == taboo_num && rest_num > 0) { // 都落ち
 
             SetTabooMessage(true);
             return false;
-        } else if (inf <= 0) {
+        } else if (rest_num <= 0) {
             for (int i = 0; i < m_StockNum; ++i) {
 
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.EIGHT_CUT) &&
@@ -2479,7 +2479,7 @@ public class CardManager : SingletonBase<CardManager> {
         int idx = 0;
 
         // An empty hand divides by zero here and gives an infinite or NaN angle.
-        float keta = _sort_move_angle * 2 / m_PlayerCard[player_id].Count;
+        float angle_step = _sort_move_angle * 2 / m_PlayerCard[player_id].Count;
 
         for (int i = 0; i < m_PlayerCard[player_id].Count; ++i) {
 
@@ -2491,7 +2491,7 @@ public class CardManager : SingletonBase<CardManager> {
                     m_PlayerCard[player_id][i].DROW_POSITION = new Vector3(m_StdX, 0.0f, 0.0f);
                     m_PlayerCard[player_id][i].END_POSITION = new Vector3(m_StdX + m_CardSpace * i, 0.0f, 0.0f);
                     m_PlayerCard[player_id][i].WAIT_FRAME = (i) / _card_wait_demical;
-                    m_PlayerCard[player_id][i].CARD_ANGLE = keta * i;
+                    m_PlayerCard[player_id][i].CARD_ANGLE = angle_step * i;
                 }
 
                 ++idx;
