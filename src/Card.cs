@@ -1222,7 +1222,7 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 		}
 	}
 
-	public void SetTrushPosition( STATE state)
+	public void SetTrushState( STATE state)
 	{
 		m_State= state;
 	}

@@ -2063,9 +2063,9 @@ public class CardManager : SingletonBase<CardManager> {
         for (int i = 0; i < m_StockNum; ++i) {
             for (int j = 0; j < m_StockNum; ++j) {
                 if (m_ThrowCard[j] && array[i] == m_ThrowCard[j].CARD_INFO.number) {
-                    m_ThrowCard[j].SetTrushPosition(Card.STATE.THROW);
+                    m_ThrowCard[j].SetTrushState(Card.STATE.THROW);
                     m_TrushCard.Add(m_ThrowCard[j]);
-                    // The state was just set by SetTrushPosition(THROW), so this check only skips
+                    // The state was just set by SetTrushState(THROW), so this check only skips
                     // cards whose state is IN_FIELD after that call.
                     if (m_ThrowCard[j].CARD_STATE != Card.STATE.IN_FIELD) {
                         StartCoroutine(m_ThrowCard[j].MovePlayerHand(ipos[i]));
@@ -2431,7 +2431,7 @@ public class CardManager : SingletonBase<CardManager> {
                 // No break here, unlike SetThrowMove: each slot is cleared once it matches, so
                 // repeated numbers still move each card only once.
                 if (m_ThrowCard[j] && list[i] == m_ThrowCard[j].CARD_INFO.number) {
-                    m_ThrowCard[j].SetTrushPosition(Card.STATE.IN_FIELD);
+                    m_ThrowCard[j].SetTrushState(Card.STATE.IN_FIELD);
                     m_ThrowCard[j].transform.SetParent(m_ParentsTransform[(int)PARENTS.FIELD]);
                     m_TrushCard.Add(m_ThrowCard[j]);
                     m_ThrowCard[j] = null;
