@@ -309,11 +309,10 @@ public class CPU : MonoBehaviour
             }
 
             //もし階段の状況にした場合で階段ではない場合
-            bool a_check = SingletonBase<CardManager>.instance.CheckChainNumber();
             // The staged cards would form a run-shaped number sequence that is not a valid run.
             // The CPU passes if the field is already a run; otherwise it restages card by card
             // until CardManager accepts a throw.
-            if (a_check == true && SingletonBase<CardManager>.instance.CheckChain() == false)
+            if (SingletonBase<CardManager>.instance.CheckChainNumber() == true && SingletonBase<CardManager>.instance.CheckChain() == false)
             {
                 if (SingletonBase<CardManager>.instance.GetFieldInfo().chain)  //パスをする
                 {

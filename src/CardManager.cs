@@ -408,14 +408,12 @@ public class CardManager : SingletonBase<CardManager> {
             IndexUpdate(i, true);
         }
 
-        string obj_name = null;
         // カードの名前設定
         foreach (var card in m_PlayerCard[player_id])
         {
             // Renamed from player and index after IndexUpdate, so the name follows the new sorted
             // order.
-            obj_name = "Player" + card.CARD_INFO.player + "Card" + card.CARD_INFO.index;
-            card.name = obj_name;
+            card.name = "Player" + card.CARD_INFO.player + "Card" + card.CARD_INFO.index;
         }
     }
 
@@ -685,15 +683,11 @@ public class CardManager : SingletonBase<CardManager> {
         // unchanged.
         switch (parts) {
             case 0:
-            int tmp = 0;
-            tmp = 14;
-            image.sprite = common.Mathe.Load(tmp);
+            image.sprite = common.Mathe.Load(14);
             break;
             case 1:
             if (joker) {
-                int tmp2 = 0;
-                tmp2 = 67;
-                image.sprite = common.Mathe.Load(tmp2);
+                image.sprite = common.Mathe.Load(67);
             } else {
                 //どれを表示するかを判定し、画像を変更
                 CardImage(ref image, number, mark);

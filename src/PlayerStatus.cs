@@ -185,9 +185,7 @@ public class PlayerStatus : RectTransformBase
 	//===============================================
 	public void SettingRank(common.Value.RANK rank)
 	{
-		int index = (int)rank;
-		string text = common.Text.rank_name[index];
-		m_Text[(int)TEXT.RANK].text = text;
+		m_Text[(int)TEXT.RANK].text = common.Text.rank_name[(int)rank];
 	}
 
 	//===============================================

@@ -22,8 +22,7 @@ public static class Mathe{
     }
 	public static int GetHarf(int num){
 		// Truncates toward zero: 7 gives 3, -7 gives -3.
-		float num2 = num * 0.5f;
-		return (int)num2;
+		return (int)(num * 0.5f);
 	}
     /// <summary>
     /// 数値を反転させる(スペードが♦,ハートが♠)
@@ -33,8 +32,7 @@ public static class Mathe{
     public static int InversNumber(int number)
     {
         // Mirrors a number about the card manager's max, e.g. max 13 maps 3 to 10.
-        int tmp = number - SingletonBase<CardManager>.instance.GetMaxNumber();
-        return Mathf.Abs(tmp);
+        return Mathf.Abs(number - SingletonBase<CardManager>.instance.GetMaxNumber());
     }
     //角度を求める//
     public static float GetNearAngle(float begin, float to){      //角度スタート、角度エンド//
