@@ -798,7 +798,7 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 		for (int i = 0; i < (int)PARTS.NUM; i++)
 		{
 			//オブジェクトを生成し親を設定
-			GameObject g = Instantiate (_image_object[i]) as GameObject;
+			GameObject g = Instantiate (_image_object[i]);
 
 			m_Image[i] = g.GetComponent<Image>();
 

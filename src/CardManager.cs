@@ -633,7 +633,7 @@ public class CardManager : SingletonBase<CardManager> {
     public void AddCard(Card.CardInfo info, int player_id, Vector3 pos, float wait, bool cpu, Vector3 roat) {
         // The number is remapped only after CreateCard, so the sprite is chosen from the raw
         // number and the game logic uses the shifted one.
-        Card obj = (Instantiate(_card_prefab) as GameObject).GetComponent<Card>();
+        Card obj = Instantiate(_card_prefab).GetComponent<Card>();
         obj.CARD_INFO = info;
         obj.CARD_INFO.player = player_id;
         obj.transform.SetParent(m_PlayerTransform[obj.CARD_INFO.player]);
@@ -2181,7 +2181,7 @@ public class CardManager : SingletonBase<CardManager> {
         } else {
             if (throw_joker && m_StockNum == 1) {
                 // A lone joker is played as 13, above every real number.
-                m_ThrowCard[0].CARD_INFO.number = (int)13;
+                m_ThrowCard[0].CARD_INFO.number = 13;
             }
         }
 
@@ -2254,15 +2254,15 @@ public class CardManager : SingletonBase<CardManager> {
 
                 number = m_PlayerCard[player_id][i].CARD_INFO.number;
                 // 12 is the strongest number, the raw 2; under revolution the strongest becomes 0.
-                pre_number = (int)12;
+                pre_number = 12;
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.REVOLUTION)) {
                     if (revo) {
-                        pre_number -= (int)12;
+                        pre_number -= 12;
                         pre_number = Mathf.Abs(pre_number);
                     }
 
                     if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                        pre_number -= (int)12;
+                        pre_number -= 12;
                         pre_number = Mathf.Abs(pre_number);
                     }
                 }
@@ -2292,9 +2292,9 @@ public class CardManager : SingletonBase<CardManager> {
                 }
 
                 number = m_ThrowCard[i].CARD_INFO.number;
-                pre_number = (int)12;
+                pre_number = 12;
                 if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                    pre_number -= (int)12;
+                    pre_number -= 12;
                     pre_number = Mathf.Abs(pre_number);
                 }
 
@@ -2525,7 +2525,7 @@ public class CardManager : SingletonBase<CardManager> {
         for (int i = 0; i < (int)PARENTS.THROW + 1; ++i) {
             m_ParentsTransform[i] = GameObject.Find(m_object_name[i]).transform;
         }
-        m_Rule = (Instantiate(_rule) as GameObject).GetComponent<Rule>();
+        m_Rule = Instantiate(_rule).GetComponent<Rule>();
         m_Rule.transform.SetParent(transform);
     }
 

@@ -103,7 +103,7 @@ public class Player : RectTransformBase
 			m_Info.character_id = SingletonBase<GameManager>.instance.GetCharacterID(setup_id);
 
 			//CPUのみ、AIをセット
-			m_AI = Instantiate(_AI as GameObject).GetComponent<CPU>();
+			m_AI = Instantiate(_AI).GetComponent<CPU>();
 			m_AI.transform.SetParent(transform);
 
 			if(m_AI != null)
