@@ -789,7 +789,7 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 
 		// Numbers of 10 or more are reduced to 0 locally, yet CardManager.CreateCard below is
 		// passed m_Info.number, so this local value is not what it uses.
-		if(number >= 10){	//文字列テーブルとの関係でこの場合は0にしておく
+		if(number >= common.Value.face_card_number){	//文字列テーブルとの関係でこの場合は0にしておく
 			number = 0;}
 
 		m_ImageNum  = (int)PARTS.NUM;
@@ -1125,7 +1125,7 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 
 			// Dragging becomes a move only once the finger is more than 20 units plus half a card
 			// height above the card.
-			if( distance.y < 20.0f + m_Rect.sizeDelta.y * 0.5f ){ return; }
+			if( distance.y < CardManager._move_start_height + m_Rect.sizeDelta.y * 0.5f ){ return; }
 
 			//終了フラグを案
 			SingletonBase<CardManager>.instance.TOUCH = false;
@@ -1164,7 +1164,7 @@ public class Card : RectTransformBase, IPointerDownHandler,IEventSystemHandler,I
 		// per drag event, not to the whole gesture.
 		SingletonBase<CardManager>.instance.PREV_TOUCH_POS = current_position;
 
-		if( dist.y > 40 )
+		if( dist.y > CardManager.m_frick_y )
 		{
 			ret = true;
 			m_ThrowInterval *= 0.5f;

@@ -154,9 +154,9 @@ public class PlayerStatus : RectTransformBase
 		int level = data.cpu_level;
 
 		//レベルが10を超えていた場合は、10にする（暫定処置）
-		if(level > 10)
+		if(level > common.Value.max_cpu_level)
 		{
-			level = 10;
+			level = common.Value.max_cpu_level;
 		}
 
 		//レベル取得
