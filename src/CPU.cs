@@ -77,7 +77,7 @@ public class CPU : MonoBehaviour
         m_PlayerID = player_id;
 
         // 99 is the "nothing chosen" value that SetHandCard ignores.
-        int set_number = 99;
+        int set_number = common.Value.error_number;
         m_CardNum = SingletonBase<CardManager>.instance.GetPlayerCardNum(player_id);
         int[] select_number = new int[m_CardNum];
         ResetSelectNumber(select_number);
@@ -140,7 +140,7 @@ public class CPU : MonoBehaviour
 
         yield return null;
 
-        int select = 99;            //選択されたカード一時保存用
+        int select = common.Value.error_number;            //選択されたカード一時保存用
 
         //start時
         if (field.prev_card_num <= 0)
@@ -172,13 +172,13 @@ public class CPU : MonoBehaviour
         else //start以外の時
         {
             bool select_flag = true;
-            int rand = Random.Range(0, 100);
+            int rand = Random.Range(0, common.Value.max_percent);
             // Tries to play only when the roll is below the pass table entry. Otherwise select
             // stays 99 and the turn ends in a pass.
             if (rand < AI.pass[m_CpuLevel])   //出さない確率
             {
 
-                rand = Random.Range(0, 100);
+                rand = Random.Range(0, common.Value.max_percent);
                 // A multi-card field must be answered in kind. select_flag false makes SetHandCard
                 // add waiting cards only until the stocked count reaches prev_card_num.
                 if (field.prev_card_num > 1)  //一枚だしでない場合
@@ -368,7 +368,7 @@ public class CPU : MonoBehaviour
     {
         for (int a = 0; a < stock.Length; a++)
         {
-            stock[a] = 99;
+            stock[a] = common.Value.error_number;
         }
     }
 
@@ -399,7 +399,7 @@ public class CPU : MonoBehaviour
         bool flag = false;
 
         // A single roll decides both the set chance and the run chance.
-        int probability = Random.Range(0, 100);  //出す確率
+        int probability = Random.Range(0, common.Value.max_percent);  //出す確率
 
         //複数枚
         if (SingletonBase<CardManager>.instance.CheckRevolution())
@@ -488,7 +488,7 @@ public class CPU : MonoBehaviour
             else //複数枚出しの場合階段のないのに再設定する処理
             {
                 //再設定
-                number = 99;
+                number = common.Value.error_number;
                 int a = 0; bool b = true;
 
                 if (SingletonBase<CardManager>.instance.CheckRevolution())
@@ -571,7 +571,7 @@ public class CPU : MonoBehaviour
 
                 // A run-free set was found. Otherwise a run is considered with the start-chain
                 // chance.
-                if (number != 99)
+                if (number != common.Value.error_number)
                 {
                     if (probability <= AI.use_start_plural[m_CpuLevel]) //違うマークで複数枚出しが存在する場合
                     {
@@ -629,7 +629,7 @@ public class CPU : MonoBehaviour
     private int SetOneCard(bool[] chain, bool[] plural, List<Card> list, List<bool> check)
     {
         bool flag = false;             //設定できるかどうか
-        int number = 99;
+        int number = common.Value.error_number;
 
         //そもそも一枚も残っていない場合99が戻る
         if (SingletonBase<CardManager>.instance.CheckRevolution())
@@ -673,7 +673,7 @@ public class CPU : MonoBehaviour
             {
                 // The roll happens for every card, including ones that turn out not to be
                 // eligible.
-                probability = Random.Range(0, 100);  //出す確率
+                probability = Random.Range(0, common.Value.max_percent);  //出す確率
                 if (chain[a] == false && plural[a] == false)
                 {
                     if (list[a].CARD_STATE == Card.STATE.WAIT)            //ステータスが待機中の場合
@@ -699,7 +699,7 @@ public class CPU : MonoBehaviour
         {
             for (int a = 0; a < list.Count; a++)
             {
-                probability = Random.Range(0, 100);  //出す確率
+                probability = Random.Range(0, common.Value.max_percent);  //出す確率
                 if (chain[a] == false && plural[a] == false)
                 {
                     if (list[a].CARD_STATE == Card.STATE.WAIT)            //ステータスが待機中の場合
@@ -723,7 +723,7 @@ public class CPU : MonoBehaviour
         }
 
         //決めれなかった場合残りのカードで一番強いカードを選択
-        if (number == 99)
+        if (number == common.Value.error_number)
         {
             if (SingletonBase<CardManager>.instance.CheckRevolution())
             {
@@ -757,14 +757,14 @@ public class CPU : MonoBehaviour
     {
         // The staged cards go back to the hand, so that a card among them can be chosen again.
         SingletonBase<CardManager>.instance.ReturnHand();
-        int select_number = 99;
+        int select_number = common.Value.error_number;
         // Under a revolution this becomes 12 - 12 = 0, so the middle match is on number 0 instead
         // of 12.
-        int varid_num = 12;
+        int varid_num = common.Value.taboo_max;
 
         if (SingletonBase<CardManager>.instance.CheckRevolution())
         {
-            varid_num = 12 - varid_num;
+            varid_num = common.Value.taboo_max - varid_num;
             varid_num = Mathf.Abs(varid_num);
         }
 
@@ -772,9 +772,9 @@ public class CPU : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             // The three iterations repeat the same test, so they select the same index.
-            for (int a = 0; a < 3; a++)
+            for (int a = 0; a < common.Value.taboo_number_num; a++)
             {
-                if (list[i].CARD_INFO.number == 5 || list[i].CARD_INFO.number == varid_num || list[i].CARD_INFO.number == 13)
+                if (list[i].CARD_INFO.number == common.Value.taboo_eight || list[i].CARD_INFO.number == varid_num || list[i].CARD_INFO.number == common.Value.taboo_joker)
                 {
                     select_number = i;
                 }
@@ -828,7 +828,7 @@ public class CPU : MonoBehaviour
     {
         int hand_num = 0;
 
-        if (select == 99)
+        if (select == common.Value.error_number)
             return false;
 
         if (card_list[select].CARD_STATE == Card.STATE.SELECT || card_list[select].CARD_STATE == Card.STATE.SELECT2)

@@ -294,7 +294,7 @@ public class CardManager : SingletonBase<CardManager> {
             }
             m_TrushCard.Clear();
         }
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             if (m_PlayerCard[i] != null && m_PlayerCard[i].Count > 0) {
                 while (m_PlayerCard[i].Count > 0) {
                     obj = m_PlayerCard[i][0];
@@ -392,7 +392,7 @@ public class CardManager : SingletonBase<CardManager> {
         int list_cnt = m_PlayerCard[player_id].Count;
 
         // 比較クラス
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             // All four hands are sorted, not just player_id. Numbers are already shifted by
             // AddCard, so list order is game strength with jokers last.
             m_PlayerCard[i].Sort((a, b) => a.CARD_INFO.number - b.CARD_INFO.number);
@@ -404,7 +404,7 @@ public class CardManager : SingletonBase<CardManager> {
         m_CardSpace = _pos_space * 2 / list_cnt;
 
         // 位置の設定
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             IndexUpdate(i, true);
         }
 
@@ -655,7 +655,7 @@ public class CardManager : SingletonBase<CardManager> {
             // becomes 11. With this, numbers rise with game strength.
             obj.CARD_INFO.number -= 2;
             if (obj.CARD_INFO.number < 0) {
-                obj.CARD_INFO.number += 13;
+                obj.CARD_INFO.number += common.Value.max_number;
             }
         }
         obj.transform.localScale *= _card_scale;
@@ -676,7 +676,7 @@ public class CardManager : SingletonBase<CardManager> {
         //種類からマークの位置の画像を取ってくる
         int number = num - 2;
         if (number < 0) {
-            number += 13;
+            number += common.Value.max_number;
         }
 
         // parts 0 is the card back and parts 1 is the face; any other value leaves the image
@@ -709,7 +709,7 @@ public class CardManager : SingletonBase<CardManager> {
         // Sprite index is 15 + mark * 13 + number. For example, mark 2 with number 4 gives 15 + 26
         // + 4 = 45.
         count = 15; // マークの先頭の添字
-        count += (int)mark * 13; // マークの種類の首
+        count += (int)mark * common.Value.max_number; // マークの種類の首
         count += num;
 
         image.sprite = common.Mathe.Load(count);
@@ -1276,13 +1276,13 @@ public class CardManager : SingletonBase<CardManager> {
 
             // 99 stands for "none"; the count array below uses it as the end marker, and at most
             // list.Count entries are written.
-            int joker_num = 99;
+            int joker_num = common.Value.error_number;
             bool joker = false;
             FindJoker(ref joker_num, ref joker, list);
 
             int[] count = new int[list.Count];
             for (int i = 0; i < list.Count; ++i) {
-                count[i] = 99;
+                count[i] = common.Value.error_number;
             }
 
             if (joker) {
@@ -1292,13 +1292,13 @@ public class CardManager : SingletonBase<CardManager> {
             // With two real cards already picked, the gap between them uses up part of the reach
             // on one side. A gap above 1 also uses up the joker for that side.
             if (m_StockNum >= 2) {
-                int a = 99;
-                int b = 99;
+                int a = common.Value.error_number;
+                int b = common.Value.error_number;
                 for (int i = 0; i < m_StockNum; ++i) {
                     if (!m_ThrowCard[i].CARD_INFO.joker) {
-                        if (a == 99) {
+                        if (a == common.Value.error_number) {
                             a = i;
-                        } else if (b == 99) {
+                        } else if (b == common.Value.error_number) {
                             b = i;
                             break;
                         }
@@ -1415,7 +1415,7 @@ public class CardManager : SingletonBase<CardManager> {
                 change[list_number] = true;
                 // Needs at least one entry left at 99 to stop, which holds while fewer than
                 // list.Count cards are collected.
-                while (count[b_count] != 99) {
+                while (count[b_count] != common.Value.error_number) {
                     if (list[count[b_count]].CARD_STATE != Card.STATE.IN_FIELD) {
                         change[count[b_count]] = true;
                     }
@@ -1581,7 +1581,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         // 99で初期化
         for (int i = 0; i < size; ++i) {
-            count[i] = 99;
+            count[i] = common.Value.error_number;
         }
         count[0] = list_number;
         int pre_num = 0;
@@ -1711,7 +1711,7 @@ public class CardManager : SingletonBase<CardManager> {
         if (joker) {
             joker_number = list.Count - 1;
         } else {
-            joker_number = 99;
+            joker_number = common.Value.error_number;
         }
     }
 
@@ -2247,22 +2247,22 @@ public class CardManager : SingletonBase<CardManager> {
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.MOVE) {
 
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.EIGHT_CUT) &&
-                    m_PlayerCard[player_id][i].CARD_INFO.number == 5) { // 八切属性で手持ちの数が5のカードがあったらカウント
+                    m_PlayerCard[player_id][i].CARD_INFO.number == common.Value.taboo_eight) { // 八切属性で手持ちの数が5のカードがあったらカウント
                     ++taboo_num;
                     continue;
                 }
 
                 number = m_PlayerCard[player_id][i].CARD_INFO.number;
                 // 12 is the strongest number, the raw 2; under revolution the strongest becomes 0.
-                pre_number = 12;
+                pre_number = common.Value.taboo_max;
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.REVOLUTION)) {
                     if (revo) {
-                        pre_number -= 12;
+                        pre_number -= common.Value.taboo_max;
                         pre_number = Mathf.Abs(pre_number);
                     }
 
                     if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                        pre_number -= 12;
+                        pre_number -= common.Value.taboo_max;
                         pre_number = Mathf.Abs(pre_number);
                     }
                 }
@@ -2285,16 +2285,16 @@ public class CardManager : SingletonBase<CardManager> {
             for (int i = 0; i < m_StockNum; ++i) {
 
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.EIGHT_CUT) &&
-                    m_ThrowCard[i].CARD_INFO.number == 5) { // 八切属性で手持ちの数が5のカードがあったらカウント
+                    m_ThrowCard[i].CARD_INFO.number == common.Value.taboo_eight) { // 八切属性で手持ちの数が5のカードがあったらカウント
                     ++taboo_num;
                     SetTabooMessage(true);
                     return false;
                 }
 
                 number = m_ThrowCard[i].CARD_INFO.number;
-                pre_number = 12;
+                pre_number = common.Value.taboo_max;
                 if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                    pre_number -= 12;
+                    pre_number -= common.Value.taboo_max;
                     pre_number = Mathf.Abs(pre_number);
                 }
 
@@ -2511,7 +2511,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         m_ThrowCard = new Card[_max_hand_num];
 
-        int num = 4;
+        int num = common.Value.max_player_num;
         m_PlayerCard = new List<Card>[num];
         for (int i = 0; i < num; ++i) {
             m_PlayerCard[i] = new List<Card>();
