@@ -92,7 +92,7 @@ public class CardManager : SingletonBase<CardManager> {
     [SerializeField]
     public List<Card>[] m_PlayerCard; // プレイヤーの手札
 
-    static System.Comparison<Card> vr; // ソート
+    static System.Comparison<Card> sort_comparison; // ソート
 
     /// <summary>
     /// プレイヤーが出せるカードを表示
@@ -294,7 +294,7 @@ public class CardManager : SingletonBase<CardManager> {
             }
             m_TrushCard.Clear();
         }
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             if (m_PlayerCard[i] != null && m_PlayerCard[i].Count > 0) {
                 while (m_PlayerCard[i].Count > 0) {
                     obj = m_PlayerCard[i][0];
@@ -392,7 +392,7 @@ public class CardManager : SingletonBase<CardManager> {
         int list_cnt = m_PlayerCard[player_id].Count;
 
         // 比較クラス
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             // All four hands are sorted, not just player_id. Numbers are already shifted by
             // AddCard, so list order is game strength with jokers last.
             m_PlayerCard[i].Sort((a, b) => a.CARD_INFO.number - b.CARD_INFO.number);
@@ -404,18 +404,16 @@ public class CardManager : SingletonBase<CardManager> {
         m_CardSpace = _pos_space * 2 / list_cnt;
 
         // 位置の設定
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < common.Value.max_player_num; ++i) {
             IndexUpdate(i, true);
         }
 
-        string obj_name = null;
         // カードの名前設定
         foreach (var card in m_PlayerCard[player_id])
         {
             // Renamed from player and index after IndexUpdate, so the name follows the new sorted
             // order.
-            obj_name = "Player" + card.CARD_INFO.player + "Card" + card.CARD_INFO.index;
-            card.name = obj_name;
+            card.name = "Player" + card.CARD_INFO.player + "Card" + card.CARD_INFO.index;
         }
     }
 
@@ -445,13 +443,13 @@ public class CardManager : SingletonBase<CardManager> {
         int num = (int)max_hand - none_num;
 
         float std_x = -_pos_space + -_add_space * num;
-        float keta = 0;
+        float angle_step = 0;
         if (odd_num > 0) {
             // The angle step only applies when odd_num is above 0. For example, with a 30 degree
             // _sort_move_angle and 8 slots, each slot turns by 7.5 degrees.
-            keta = _sort_move_angle * 2 / max_hand;
+            angle_step = _sort_move_angle * 2 / max_hand;
         } else {
-            keta = 0;
+            angle_step = 0;
         }
 
         float space_x = -std_x * 2 / max_hand;
@@ -459,7 +457,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         float standard = 0.0f;
         for (int i = 0; i < (int)max_hand; ++i) {
-            m_CardAngle[i] = keta * i;
+            m_CardAngle[i] = angle_step * i;
 
             // Pulls the fan back toward the centre by a share of _table_offset that grows with the
             // number of held cards.
@@ -635,7 +633,7 @@ public class CardManager : SingletonBase<CardManager> {
     public void AddCard(Card.CardInfo info, int player_id, Vector3 pos, float wait, bool cpu, Vector3 roat) {
         // The number is remapped only after CreateCard, so the sprite is chosen from the raw
         // number and the game logic uses the shifted one.
-        Card obj = (Instantiate(_card_prefab) as GameObject).GetComponent<Card>();
+        Card obj = Instantiate(_card_prefab).GetComponent<Card>();
         obj.CARD_INFO = info;
         obj.CARD_INFO.player = player_id;
         obj.transform.SetParent(m_PlayerTransform[obj.CARD_INFO.player]);
@@ -657,7 +655,7 @@ public class CardManager : SingletonBase<CardManager> {
             // becomes 11. With this, numbers rise with game strength.
             obj.CARD_INFO.number -= 2;
             if (obj.CARD_INFO.number < 0) {
-                obj.CARD_INFO.number += 13;
+                obj.CARD_INFO.number += common.Value.max_number;
             }
         }
         obj.transform.localScale *= _card_scale;
@@ -678,22 +676,18 @@ public class CardManager : SingletonBase<CardManager> {
         //種類からマークの位置の画像を取ってくる
         int number = num - 2;
         if (number < 0) {
-            number += 13;
+            number += common.Value.max_number;
         }
 
         // parts 0 is the card back and parts 1 is the face; any other value leaves the image
         // unchanged.
         switch (parts) {
             case 0:
-            int tmp = 0;
-            tmp = 14;
-            image.sprite = common.Mathe.Load(tmp);
+            image.sprite = common.Mathe.Load(14);
             break;
             case 1:
             if (joker) {
-                int tmp2 = 0;
-                tmp2 = 67;
-                image.sprite = common.Mathe.Load(tmp2);
+                image.sprite = common.Mathe.Load(67);
             } else {
                 //どれを表示するかを判定し、画像を変更
                 CardImage(ref image, number, mark);
@@ -715,7 +709,7 @@ public class CardManager : SingletonBase<CardManager> {
         // Sprite index is 15 + mark * 13 + number. For example, mark 2 with number 4 gives 15 + 26
         // + 4 = 45.
         count = 15; // マークの先頭の添字
-        count += (int)mark * 13; // マークの種類の首
+        count += (int)mark * common.Value.max_number; // マークの種類の首
         count += num;
 
         image.sprite = common.Mathe.Load(count);
@@ -1282,13 +1276,13 @@ public class CardManager : SingletonBase<CardManager> {
 
             // 99 stands for "none"; the count array below uses it as the end marker, and at most
             // list.Count entries are written.
-            int joker_num = 99;
+            int joker_num = common.Value.error_number;
             bool joker = false;
             FindJoker(ref joker_num, ref joker, list);
 
             int[] count = new int[list.Count];
             for (int i = 0; i < list.Count; ++i) {
-                count[i] = 99;
+                count[i] = common.Value.error_number;
             }
 
             if (joker) {
@@ -1298,13 +1292,13 @@ public class CardManager : SingletonBase<CardManager> {
             // With two real cards already picked, the gap between them uses up part of the reach
             // on one side. A gap above 1 also uses up the joker for that side.
             if (m_StockNum >= 2) {
-                int a = 99;
-                int b = 99;
+                int a = common.Value.error_number;
+                int b = common.Value.error_number;
                 for (int i = 0; i < m_StockNum; ++i) {
                     if (!m_ThrowCard[i].CARD_INFO.joker) {
-                        if (a == 99) {
+                        if (a == common.Value.error_number) {
                             a = i;
-                        } else if (b == 99) {
+                        } else if (b == common.Value.error_number) {
                             b = i;
                             break;
                         }
@@ -1421,7 +1415,7 @@ public class CardManager : SingletonBase<CardManager> {
                 change[list_number] = true;
                 // Needs at least one entry left at 99 to stop, which holds while fewer than
                 // list.Count cards are collected.
-                while (count[b_count] != 99) {
+                while (count[b_count] != common.Value.error_number) {
                     if (list[count[b_count]].CARD_STATE != Card.STATE.IN_FIELD) {
                         change[count[b_count]] = true;
                     }
@@ -1587,7 +1581,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         // 99で初期化
         for (int i = 0; i < size; ++i) {
-            count[i] = 99;
+            count[i] = common.Value.error_number;
         }
         count[0] = list_number;
         int pre_num = 0;
@@ -1717,7 +1711,7 @@ public class CardManager : SingletonBase<CardManager> {
         if (joker) {
             joker_number = list.Count - 1;
         } else {
-            joker_number = 99;
+            joker_number = common.Value.error_number;
         }
     }
 
@@ -2063,9 +2057,9 @@ public class CardManager : SingletonBase<CardManager> {
         for (int i = 0; i < m_StockNum; ++i) {
             for (int j = 0; j < m_StockNum; ++j) {
                 if (m_ThrowCard[j] && array[i] == m_ThrowCard[j].CARD_INFO.number) {
-                    m_ThrowCard[j].SetTrushPosition(Card.STATE.THROW);
+                    m_ThrowCard[j].SetTrushState(Card.STATE.THROW);
                     m_TrushCard.Add(m_ThrowCard[j]);
-                    // The state was just set by SetTrushPosition(THROW), so this check only skips
+                    // The state was just set by SetTrushState(THROW), so this check only skips
                     // cards whose state is IN_FIELD after that call.
                     if (m_ThrowCard[j].CARD_STATE != Card.STATE.IN_FIELD) {
                         StartCoroutine(m_ThrowCard[j].MovePlayerHand(ipos[i]));
@@ -2187,7 +2181,7 @@ public class CardManager : SingletonBase<CardManager> {
         } else {
             if (throw_joker && m_StockNum == 1) {
                 // A lone joker is played as 13, above every real number.
-                m_ThrowCard[0].CARD_INFO.number = (int)13;
+                m_ThrowCard[0].CARD_INFO.number = 13;
             }
         }
 
@@ -2217,7 +2211,7 @@ public class CardManager : SingletonBase<CardManager> {
         // The loop below keeps the last non-null slot's player, so every picked card is assumed to
         // belong to one player.
         if (m_StockNum <= 0) { return true; }
-        int inf = 0;
+        int rest_num = 0;
         int taboo_num = 0;
 
         int pre_number = 0;
@@ -2236,13 +2230,13 @@ public class CardManager : SingletonBase<CardManager> {
             }
         }
 
-        // inf counts cards that would be left in hand after this play.
+        // rest_num counts cards that would be left in hand after this play.
         for (int i = 0; i < m_PlayerCard[player_id].Count; ++i) {
             if (m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.IN_FIELD &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.SELECT &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.SELECT2 &&
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.MOVE) {
-                ++inf;
+                ++rest_num;
             }
         }
 
@@ -2253,22 +2247,22 @@ public class CardManager : SingletonBase<CardManager> {
                 m_PlayerCard[player_id][i].CARD_STATE != Card.STATE.MOVE) {
 
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.EIGHT_CUT) &&
-                    m_PlayerCard[player_id][i].CARD_INFO.number == 5) { // 八切属性で手持ちの数が5のカードがあったらカウント
+                    m_PlayerCard[player_id][i].CARD_INFO.number == common.Value.taboo_eight) { // 八切属性で手持ちの数が5のカードがあったらカウント
                     ++taboo_num;
                     continue;
                 }
 
                 number = m_PlayerCard[player_id][i].CARD_INFO.number;
                 // 12 is the strongest number, the raw 2; under revolution the strongest becomes 0.
-                pre_number = (int)12;
+                pre_number = common.Value.taboo_max;
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.REVOLUTION)) {
                     if (revo) {
-                        pre_number -= (int)12;
+                        pre_number -= common.Value.taboo_max;
                         pre_number = Mathf.Abs(pre_number);
                     }
 
                     if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                        pre_number -= (int)12;
+                        pre_number -= common.Value.taboo_max;
                         pre_number = Mathf.Abs(pre_number);
                     }
                 }
@@ -2283,24 +2277,24 @@ public class CardManager : SingletonBase<CardManager> {
         }
 
         // Blocks the play when every card left in hand is one of these ending cards.
-        if (inf == taboo_num && inf > 0) { // 都落ち
+        if (rest_num == taboo_num && rest_num > 0) { // 都落ち
 
             SetTabooMessage(true);
             return false;
-        } else if (inf <= 0) {
+        } else if (rest_num <= 0) {
             for (int i = 0; i < m_StockNum; ++i) {
 
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.EIGHT_CUT) &&
-                    m_ThrowCard[i].CARD_INFO.number == 5) { // 八切属性で手持ちの数が5のカードがあったらカウント
+                    m_ThrowCard[i].CARD_INFO.number == common.Value.taboo_eight) { // 八切属性で手持ちの数が5のカードがあったらカウント
                     ++taboo_num;
                     SetTabooMessage(true);
                     return false;
                 }
 
                 number = m_ThrowCard[i].CARD_INFO.number;
-                pre_number = (int)12;
+                pre_number = common.Value.taboo_max;
                 if (m_Rule.FIELD_INFO.revolution) { // ワン上がり
-                    pre_number -= (int)12;
+                    pre_number -= common.Value.taboo_max;
                     pre_number = Mathf.Abs(pre_number);
                 }
 
@@ -2431,7 +2425,7 @@ public class CardManager : SingletonBase<CardManager> {
                 // No break here, unlike SetThrowMove: each slot is cleared once it matches, so
                 // repeated numbers still move each card only once.
                 if (m_ThrowCard[j] && list[i] == m_ThrowCard[j].CARD_INFO.number) {
-                    m_ThrowCard[j].SetTrushPosition(Card.STATE.IN_FIELD);
+                    m_ThrowCard[j].SetTrushState(Card.STATE.IN_FIELD);
                     m_ThrowCard[j].transform.SetParent(m_ParentsTransform[(int)PARENTS.FIELD]);
                     m_TrushCard.Add(m_ThrowCard[j]);
                     m_ThrowCard[j] = null;
@@ -2479,7 +2473,7 @@ public class CardManager : SingletonBase<CardManager> {
         int idx = 0;
 
         // An empty hand divides by zero here and gives an infinite or NaN angle.
-        float keta = _sort_move_angle * 2 / m_PlayerCard[player_id].Count;
+        float angle_step = _sort_move_angle * 2 / m_PlayerCard[player_id].Count;
 
         for (int i = 0; i < m_PlayerCard[player_id].Count; ++i) {
 
@@ -2491,7 +2485,7 @@ public class CardManager : SingletonBase<CardManager> {
                     m_PlayerCard[player_id][i].DROW_POSITION = new Vector3(m_StdX, 0.0f, 0.0f);
                     m_PlayerCard[player_id][i].END_POSITION = new Vector3(m_StdX + m_CardSpace * i, 0.0f, 0.0f);
                     m_PlayerCard[player_id][i].WAIT_FRAME = (i) / _card_wait_demical;
-                    m_PlayerCard[player_id][i].CARD_ANGLE = keta * i;
+                    m_PlayerCard[player_id][i].CARD_ANGLE = angle_step * i;
                 }
 
                 ++idx;
@@ -2517,7 +2511,7 @@ public class CardManager : SingletonBase<CardManager> {
 
         m_ThrowCard = new Card[_max_hand_num];
 
-        int num = 4;
+        int num = common.Value.max_player_num;
         m_PlayerCard = new List<Card>[num];
         for (int i = 0; i < num; ++i) {
             m_PlayerCard[i] = new List<Card>();
@@ -2531,7 +2525,7 @@ public class CardManager : SingletonBase<CardManager> {
         for (int i = 0; i < (int)PARENTS.THROW + 1; ++i) {
             m_ParentsTransform[i] = GameObject.Find(m_object_name[i]).transform;
         }
-        m_Rule = (Instantiate(_rule) as GameObject).GetComponent<Rule>();
+        m_Rule = Instantiate(_rule).GetComponent<Rule>();
         m_Rule.transform.SetParent(transform);
     }
 
