@@ -69,7 +69,7 @@ namespace Tests
 		static List<string> Hand(int seat) { return Cards.GetPlayerCard(seat).Select(c => c.CARD_INFO.mark + "" + c.CARD_INFO.number).ToList(); }
 
 		[Fact]
-		public void Job4_TheDealGivesFourSeatsTheirCardsAndPanels()
+		public void TheDealGivesFourSeatsTheirCardsAndPanels()
 		{
 			var play = Table();
 			Assert.Equal(53, GameManager.instance.CARD_NUM);
@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job5_TheHumanSelectsCancelsThrowsDragsAndPasses()
+		public void TheHumanSelectsCancelsThrowsDragsAndPasses()
 		{
 			var play = Table();
 			play.Run("tap Player0Card0\nwait 0.5");
@@ -122,7 +122,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job6_CpuSeatsPlayOrPassAndSpeak()
+		public void CpuSeatsPlayOrPassAndSpeak()
 		{
 			var play = Table();
 			var lines = new List<string>();
@@ -148,7 +148,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job7_SpecialRulesFireAndEveryCutInEnds()
+		public void SpecialRulesFireAndEveryCutInEnds()
 		{
 			var seen = new HashSet<string>();
 			var shown = new Dictionary<string, float>();
@@ -178,7 +178,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job7_ACutInAskedForWhileAQueuedOneReplaysIsQueuedToo()
+		public void ACutInAskedForWhileAQueuedOneReplaysIsQueuedToo()
 		{
 			Table();
 			var fx = EffectManager.instance;
@@ -192,7 +192,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job8_TheRoundEndsWithRanksPointsAndASave()
+		public void TheRoundEndsWithRanksPointsAndASave()
 		{
 			var play = Table();	// 月城 sits at the table
 			Assert.Contains(common.Value.CHARACTER.TSUKISHIRO, m_Player.Select(p => p.PLAYER_INFO.character_id));
@@ -216,7 +216,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9_ContinueRotatesTheLastSeatTradesAndQuitRestores()
+		public void ContinueRotatesTheLastSeatTradesAndQuitRestores()
 		{
 			var play = Table();	// a computer comes last in both rounds
 			PlayRound(play);
@@ -257,7 +257,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job10_PauseFreezesTheTableAndSkipRunsTenTimesFaster()
+		public void PauseFreezesTheTableAndSkipRunsTenTimesFaster()
 		{
 			var play = Table();
 			play.Run("wait 0.5\ntap PauseButton\nwait 0.5");
@@ -285,7 +285,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job21_KeysAAndSChangeStaminaOnTheResult()
+		public void KeysAAndSChangeStaminaOnTheResult()
 		{
 			var play = Table();
 			PlayRound(play);
