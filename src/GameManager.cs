@@ -183,9 +183,9 @@ public class GameManager : SingletonBase<GameManager> {
         return m_SaveData[num].character_id;
     }
     /// <summary>
-    /// Despite its name this overload sets the character ID, not the rank.
+    /// Sets the character ID.
     /// </summary>
-    public void SetPlayerRank(int num, CHARACTER id) { 
+    public void SetCharacterID(int num, CHARACTER id) { 
         m_SaveData[num].character_id = id;
     }
 
