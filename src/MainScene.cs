@@ -1395,18 +1395,18 @@ public class MainScene : SceneBase
         Vector2 rectPos = new Vector2(m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].RECT.anchoredPosition.x
             , m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].RECT.anchoredPosition.y);
 
-        bool no_player = false;
+        bool to_player = false;
 
         // A receiver whose player_id is 0 or less is the human.
         if (m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].PLAYER_INFO.player_id <= 0)
         {
-            no_player = true;
+            to_player = true;
         }
 
         SingletonBase<CardManager>.instance.SettingTrade(m_Player[SingletonBase<GameManager>.instance.GetRanking((int)begin)].PLAYER_INFO.player_id
         , m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].PLAYER_INFO.player_id
         , m_Player[SingletonBase<GameManager>.instance.GetRanking((int)begin)].PLAYER_INFO.rank, rectPos, m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].RECT.transform.eulerAngles.z
-        , no_player, m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].RECT.transform, auto);
+        , to_player, m_Player[SingletonBase<GameManager>.instance.GetRanking(end)].RECT.transform, auto);
     }
 
     //BGMのリセット
