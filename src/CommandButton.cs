@@ -186,8 +186,7 @@ public class CommandButton : RectTransformBase, ICanvasRaycastFilter
             dist = m_StartPosition;
             m_TouchFlag = false;
         }
-        float type = _interval;
-        iTweenCommon.MoveTo(m_Rect, dist, type, iTween.EaseType.easeOutCirc, true, iTween.LoopType.none);
+        iTweenCommon.MoveTo(m_Rect, dist, _interval, iTween.EaseType.easeOutCirc, true, iTween.LoopType.none);
         // Started by name, so the timer of an earlier slide still running is stopped first and the
         // flag clears only after this slide.
         StopCoroutine("ActiveUpdate");

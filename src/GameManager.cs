@@ -291,8 +291,7 @@ public class GameManager : SingletonBase<GameManager> {
 		_amount_window.transform.transform.localPosition = Vector3.zero;
 		_amount_window.SetMessage (s);
 		_amount_window.OpenWindow ();
-		float w = _amount_window.INTERVAL + m_show_wait_frame;
-		StartCoroutine (CloseSuccessWindow (w));
+		StartCoroutine (CloseSuccessWindow (_amount_window.INTERVAL + m_show_wait_frame));
 	}
 	private IEnumerator CloseSuccessWindow(float wait){
 		yield return new WaitForSeconds (wait);
@@ -361,8 +360,7 @@ public class GameManager : SingletonBase<GameManager> {
         {
             return;
         }
-        RectTransform recttransform = obj.GetComponent<RectTransform>();
-        m_CanvasSize = recttransform.sizeDelta;
+        m_CanvasSize = obj.GetComponent<RectTransform>().sizeDelta;
     }
     /// <summary>
     ///  フラグの値を取得
@@ -472,9 +470,8 @@ public class GameManager : SingletonBase<GameManager> {
     {
         // A missing file means first launch: defaults are set and written at once, so later loads
         // always find a file.
-        bool check = File.Exists(GetAccessFilePath());
         //ファイルが作られていない場合//
-        if (check == false)
+        if (File.Exists(GetAccessFilePath()) == false)
 		{
             //体力を最大に//
             m_Vital = 5;
@@ -676,9 +673,7 @@ public class GameManager : SingletonBase<GameManager> {
     /// </summary>
     private string GetAccessFilePath()
     {
-        string filepath = string.Empty;
-        filepath = Application.persistentDataPath + "/" + m_save_file_name;
-        return filepath;
+        return Application.persistentDataPath + "/" + m_save_file_name;
     }
 
     /// <summary>

@@ -527,9 +527,7 @@ namespace Message
 		//メッセージ開始番号を取得
         public static int GetTextStartNumber(STATUS_PATTERN pattern, int character_id,bool flag)
         {
-            int number = GetTextNumber(pattern, character_id, flag);
-
-            return number;
+            return GetTextNumber(pattern, character_id, flag);
         }
 		
 		
