@@ -157,9 +157,9 @@ public class GameManager : SingletonBase<GameManager> {
     }
     public void SetCpuLevel(int num, int level) {
         // Levels are capped at 10 with no lower bound.
-        if (level > 10)
+        if (level > max_cpu_level)
         {
-            level = 10;
+            level = max_cpu_level;
         }
         m_SaveData[num].cpu_level = level; 
     }
@@ -201,8 +201,8 @@ public class GameManager : SingletonBase<GameManager> {
 		// Points are capped at 100000; an add large enough to overflow int would wrap negative
 		// before the cap.
 		m_MyPoint += point; 
-		if (m_MyPoint > 100000) {
-			m_MyPoint = 100000;
+		if (m_MyPoint > max_point) {
+			m_MyPoint = max_point;
 		}
     }
 	/// 見つけた棒を消費する//
@@ -309,21 +309,21 @@ public class GameManager : SingletonBase<GameManager> {
         {
             return;
         }
-        if (add > 0 && m_Vital >= 5)
+        if (add > 0 && m_Vital >= max_vital)
         {
             return;
         }
         m_Vital += add;
-        m_Vital = Mathf.Clamp(m_Vital, 0, 5);
+        m_Vital = Mathf.Clamp(m_Vital, 0, max_vital);
         if (add > 0)
         {
             // Each unit equals 900 seconds (15 minutes); gaining one shortens the remaining refill
             // time, losing one lengthens it.
-            _timer.TIME -= 900.0f;
+            _timer.TIME -= recovery_second;
         }
         else
         {
-            _timer.TIME += 900.0f;
+            _timer.TIME += recovery_second;
         }
     }
     public int GetMaxHandCardNum()
@@ -474,7 +474,7 @@ public class GameManager : SingletonBase<GameManager> {
         if (File.Exists(GetAccessFilePath()) == false)
 		{
             //体力を最大に//
-            m_Vital = 5;
+            m_Vital = max_vital;
 			//一番初めの一番低い値//
 			m_LowestNumber = 0;
 			//リセボタンに表示する数値//
@@ -512,7 +512,7 @@ public class GameManager : SingletonBase<GameManager> {
 		}
 
 		// Thirty plays unlock the secret cards; checked after load so an older save gains it too.
-		if (m_PlayCount >= 30)
+		if (m_PlayCount >= sercret_game_num)
 		{
 			m_SercretFlag = true;
 		}
@@ -683,35 +683,35 @@ public class GameManager : SingletonBase<GameManager> {
     {
         CheckPush();
 
-        if (m_Vital >= 5)
+        if (m_Vital >= max_vital)
         {
             return;
         }
         // Units still needed; one is taken off before passing to the timer for the unit already
         // counting down.
-        int vital_num = 5 - m_Vital;
+        int vital_num = max_vital - m_Vital;
         int init_time = (int)_timer.TIME;
         long develop_time = _timer.GetDevelopTime();
         // Away longer than the full remaining refill time: stamina is full.
         if (init_time < develop_time)
         {
-            m_Vital = 5;
+            m_Vital = max_vital;
             return;
         }
         // One unit per whole 900 seconds away, and one more when the rest of the time away exceeds
         // the part-unit left, e.g. 2000 s with 150 s left gives 2 + 1.
-        int num = (int)(develop_time / 900L);
+        int num = (int)(develop_time / recovery_second);
         if (num > 0)
         {
             m_Vital += num;
         }
-        if(init_time % 900 < develop_time % 900)
+        if(init_time % recovery_second < develop_time % recovery_second)
         {
             m_Vital++;
         }
-        if (m_Vital > 5)
+        if (m_Vital > max_vital)
         {
-            m_Vital = 5;
+            m_Vital = max_vital;
         }
         // Remaining refill time after subtracting the time away, e.g. 2700 - 2000 = 700.
         init_time -= (int)develop_time;
@@ -838,7 +838,7 @@ public class GameManager : SingletonBase<GameManager> {
         {
             return;
         }
-        if (m_Vital >= 5)
+        if (m_Vital >= max_vital)
         {
             return;
         }

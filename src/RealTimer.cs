@@ -18,10 +18,8 @@ public class RealTimer : MonoBehaviour {
     public float COUNT { get { return m_CountTimer; } set { m_CountTimer = value; } }
     //システム終了時のカウンターを返す//
     public int GetPushCount(){
-        int time = 0;
         // Seconds left in the current unit: count 300 gives 600.
-        time = (int)(900.0f - m_CountTimer);
-        return time;
+        return (int)(common.Value.recovery_second - m_CountTimer);
     }
     /// <summary>
     /// 経過時間を設定
@@ -43,7 +41,7 @@ public class RealTimer : MonoBehaviour {
         num -= m_NowTime;
         // Ticks are 100 ns, so dividing by 10^7 gives seconds; the float division loses precision
         // on large gaps.
-        num = (long)(num / 10000000.0f);
+        num = (long)(num / common.Value.nano);
         return num;
     }
     /// <summary>
@@ -75,20 +73,20 @@ public class RealTimer : MonoBehaviour {
     {
         // Progress in the current unit from total remaining time: 2000 left gives 2000 % 900 =
         // 200, count 700.
-        m_CountTimer = m_UntilRecoveryTime % 900.0f;
-        m_CountTimer = 900.0f - m_CountTimer;
+        m_CountTimer = m_UntilRecoveryTime % common.Value.recovery_second;
+        m_CountTimer = common.Value.recovery_second - m_CountTimer;
     }
     void Update(){
         // At full stamina both counters are held at zero so a later spend starts a fresh 900 s
         // unit.
-        if (GameManager.instance.VITAL >= 5)
+        if (GameManager.instance.VITAL >= common.Value.max_vital)
         {
             m_UntilRecoveryTime = 0.0f;
             m_CountTimer = 0.0f;
             return;
         }
         float frame = Time.deltaTime;
-        if (m_CountTimer < 900.0f)
+        if (m_CountTimer < common.Value.recovery_second)
         {
             m_CountTimer += frame;
         }

@@ -162,7 +162,7 @@ public class Result : RectTransformBase
         _text_prefab[1].color = text1;
 
         //回数
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             // Five life icons, matching the array size built in Start.
             m_VitalImage[i].Reset(common.Value.clear_color);
@@ -202,7 +202,7 @@ public class Result : RectTransformBase
         GameUIManager.instance.Reset();
 
         // Play count is capped at 30 and saved every time the result starts.
-        if (GameManager.instance.PLAY_COUNT < 30)
+        if (GameManager.instance.PLAY_COUNT < common.Value.sercret_game_num)
         {
             GameManager.instance.PLAY_COUNT++;
         }
@@ -253,7 +253,7 @@ public class Result : RectTransformBase
             }
             _text_prefab[(int)TEXT.MESSAGE].color = button_color;
             _text_prefab[(int)TEXT.TIME].color = btn_text_color;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < common.Value.max_vital; i++)
             {
                 m_VitalImage[i].SetColor(button_color);
             }
@@ -265,7 +265,7 @@ public class Result : RectTransformBase
         yield return new WaitForSeconds(_fade_interval);
 
         //苦肉対応。本当はスクリプトでやって欲しい
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             m_VitalImage[i].ANIMATION = true;
         }
@@ -353,8 +353,8 @@ public class Result : RectTransformBase
         }
 
         //回数
-        m_VitalImage = new Vital[5];
-        for (int i = 0; i < 5; i++)
+        m_VitalImage = new Vital[common.Value.max_vital];
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             m_VitalImage[i] = (Instantiate(_object_prefab[(int)OBJECT.VITAL]) as GameObject).GetComponent<Vital>();
             m_VitalImage[i].RECT.SetParent(transform);
@@ -403,7 +403,7 @@ public class Result : RectTransformBase
 
         if (m_Active == false) return;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             if (i < GameManager.instance.VITAL)
             {
@@ -419,7 +419,7 @@ public class Result : RectTransformBase
         }
 
         // Time wraps every 900 seconds; e.g. 1000 becomes 100.
-        int sec = (int)GameManager.instance.TIME % 900;
+        int sec = (int)GameManager.instance.TIME % common.Value.recovery_second;
         _text_prefab[(int)TEXT.TIME].text = common.Mathe.SettingTime(sec);
 
     }
