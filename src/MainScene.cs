@@ -1043,7 +1043,7 @@ public class MainScene : SceneBase
     public override System.Collections.IEnumerator Removeing_Action()
     {
         yield return CielaSpike.Ninja.JumpToUnity;
-        MonoSingleton<SoundManager>.instance.StopBGM(0.5f);
+        MonoSingleton<SoundManager>.instance.StopBGM(bgm_fade_frame);
         yield return CielaSpike.Ninja.JumpBack;
         yield return 0;
     }
@@ -1084,7 +1084,7 @@ public class MainScene : SceneBase
 
         if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.BGM_PLAY))
         {
-            MonoSingleton<SoundManager>.instance.SetBgmVolume(0.4f);
+            MonoSingleton<SoundManager>.instance.SetBgmVolume(bgm_volume);
             MonoSingleton<SoundManager>.instance.PlayBGM(SoundTable.eBGM.Main, 0f, true);
         }
 
@@ -1177,7 +1177,7 @@ public class MainScene : SceneBase
     //カードの生成
     private void CreateCard()
     {
-        int max = 52;
+        int max = max_card_num;
         if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.JOKER))
         {
             max++;
@@ -1196,10 +1196,10 @@ public class MainScene : SceneBase
         {
             // For example, index 27 falls in the third mark block and gets number 27 % 13 = 1.
             // Numbers run 0 to 12 within each of the four marks.
-            for (; index < 13 * (i + 1); index++)
+            for (; index < max_number * (i + 1); index++)
             {
                 card[index].mark = Mathe.GetCardMark(i);
-                card[index].number = index % 13;
+                card[index].number = index % max_number;
             }
         }
         if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.JOKER))
@@ -1302,9 +1302,9 @@ public class MainScene : SceneBase
             if (m_PrevPlayerData.cpu_level == cpu_level)
             {
                 cpu_level++;
-                if (cpu_level >= 10)
+                if (cpu_level >= max_cpu_level)
                 {
-                    cpu_level = 10;
+                    cpu_level = max_cpu_level;
                 }
             }
             next_player.cpu_level = cpu_level;
@@ -1433,7 +1433,7 @@ public class MainScene : SceneBase
             {
                 m_BgmFrame = 0;
                 m_BgmResetWaitFlag = true;
-                MonoSingleton<SoundManager>.instance.StopBGM(0.5f);
+                MonoSingleton<SoundManager>.instance.StopBGM(bgm_fade_frame);
             }
         }
         else
@@ -1448,7 +1448,7 @@ public class MainScene : SceneBase
                 m_BgmResetWaitFlag = false;
                 if (SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.BGM_PLAY))
                 {
-                    MonoSingleton<SoundManager>.instance.SetBgmVolume(0.4f);
+                    MonoSingleton<SoundManager>.instance.SetBgmVolume(bgm_volume);
                 }
                 // The volume is reset only when music is on. This branch is reached only with
                 // music on, so the guard always passes here.
