@@ -179,7 +179,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
         m_SkipFlag = true;
         // Skip runs the whole game at 10x by scaling Unity time, which also shortens the
         // WaitForSeconds and deltaTime-based fades.
-        Time.timeScale = 10.0f;
+        Time.timeScale = Value.quick_frame;
         IconMove(CommandButton.BUTTON_TYPE.SKIP, false);
     }
 	
@@ -197,12 +197,12 @@ public class GameUIManager : SingletonBase<GameUIManager>
 		if (flag)
 		{
 			m_SkipFlag = true;
-			Time.timeScale = 10.0f;
+			Time.timeScale = Value.quick_frame;
 		}
 		else
 		{
 			m_SkipFlag = false;
-			Time.timeScale = 1.0f;
+			Time.timeScale = Value.default_frame;
 		}
 	}
 	
@@ -401,7 +401,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
 		{
 		case CommandButton.BUTTON_TYPE.THROW:
 			// Command buttons are ignored before game state 6.
-			if ((int)MainScene.m_GameState < 6)
+			if (MainScene.m_GameState < MainScene.GAME_STATE.TURN_START)
 			{
 				return;
 			}
@@ -428,7 +428,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
 			break;
 			
 		case CommandButton.BUTTON_TYPE.PASS:
-			if ((int)MainScene.m_GameState < 6)
+			if (MainScene.m_GameState < MainScene.GAME_STATE.TURN_START)
 			{
 				return;
 			}
@@ -463,7 +463,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
 			break;
 			
 		case CommandButton.BUTTON_TYPE.CANCEL:
-			if ((int)MainScene.m_GameState < 6)
+			if (MainScene.m_GameState < MainScene.GAME_STATE.TURN_START)
 			{
 				return;
 			}
@@ -740,6 +740,6 @@ public class GameUIManager : SingletonBase<GameUIManager>
         m_TradeInfo = _trade_info.GetComponent<Tradenfomation>();
 		
 		// The pause button reuses the THROW distance of 375 for its hidden offset.
-		_pause_button.Settting(_button_pause_pos + new Vector2(0.0f, _button_move_dist[0]), _button_pause_pos);
+		_pause_button.Settting(_button_pause_pos + new Vector2(0.0f, _button_move_dist[(int)CommandButton.BUTTON_TYPE.THROW]), _button_pause_pos);
 	}
 }
