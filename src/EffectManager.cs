@@ -154,7 +154,7 @@ public class EffectManager : SingletonBase<EffectManager>
 		}
 		
         // 値判定外なら処理を抜ける
-		if ((int)character_id >= 5)
+		if (character_id >= Value.CHARACTER.NUM)
 		{
 			return false;
 		}
@@ -215,7 +215,7 @@ public class EffectManager : SingletonBase<EffectManager>
 		if (m_CutInFlag)
 		{
 			// The queue holds CUT_IN.NUM slots, and the cap of 9 keeps a write inside that array.
-			if ( m_StockCutInNum >= 9)
+			if ( m_StockCutInNum >= (int)CUT_IN.NUM)
 			{
 				return;
 			}

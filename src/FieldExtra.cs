@@ -69,7 +69,7 @@ public class FieldExtra : MonoBehaviour
 		m_ExtraFlag = false;
 		// Sprites are loaded by index from common.Mathe; 73 is the shown state and 74 the hidden
 		// state.
-		m_Image.sprite = common.Mathe.Load(74);
+		m_Image.sprite = common.Mathe.Load((int)Core.ResourcesCore.ResourcesTable.eResourcePath.UIResourcesFieldOff);
 		this.gameObject.SetActive(false);
 	}
 
@@ -104,11 +104,11 @@ public class FieldExtra : MonoBehaviour
 		// アクティブなら
 		if (m_ExtraFlag)
 		{
-			sprite = common.Mathe.Load(73);
+			sprite = common.Mathe.Load((int)Core.ResourcesCore.ResourcesTable.eResourcePath.UIResourcesFieldOn);
 		}
 		else
 		{
-			sprite = common.Mathe.Load(74);
+			sprite = common.Mathe.Load((int)Core.ResourcesCore.ResourcesTable.eResourcePath.UIResourcesFieldOff);
 		}
 		
 		m_Image.sprite = sprite;

@@ -40,12 +40,12 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 	/// requested more than this many times, e.g. 5 means the 6th skipped request clears the block
 	/// and the next call can show again.
 	/// </summary>
-	readonly int[] _recovery_count = new int[7]{ 0, 5, 0, 5, 2, 0, 0 };			// 再生成開始までの値
+	readonly int[] _recovery_count = new int[(int)Message.MessageText.STATUS_PATTERN.NUM]{ 0, 5, 0, 5, 2, 0, 0 };			// 再生成開始までの値
 	/// <summary>
 	/// Chance out of Random.Range(1, 100), which returns 1..99 with an exclusive upper bound, so
 	/// 100 always passes and 15 passes for rolls 1..15.
 	/// </summary>
-	readonly int[] _start_percent = new int[7]{ 15, 30, 70, 15, 65, 100, 100 };	// 生成確率
+	readonly int[] _start_percent = new int[(int)Message.MessageText.STATUS_PATTERN.NUM]{ 15, 30, 70, 15, 65, 100, 100 };	// 生成確率
 	/// <summary>
 	/// Compared with a roll of 1..99, so about 65 of 99 rolls allow the hidden-line effect.
 	/// </summary>
@@ -64,7 +64,7 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 	public void Reset()
     {
 		// Assumes both count arrays hold at least 7 entries, as sized in Awake.
-		for(int i = 0, max = 7; i < max; i ++)
+		for(int i = 0, max = (int)Message.MessageText.STATUS_PATTERN.NUM; i < max; i ++)
 		{
 			m_CreateCount[i] = 0;
 			m_RecoveryCount[i] = 0;
@@ -88,7 +88,7 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 		}
 
 		// Rolled only after the cooldown check, so blocked calls never consume a chance roll.
-		int pecent = Random.Range(1, 100);
+		int pecent = Random.Range(1, common.Value.max_percent);
 		if(pecent > _start_percent[(int)pattern])
 		{
 			gameObject.SetActive(false);
@@ -124,8 +124,8 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 		}
 
 		//テキストを書き換える
-		m_Text[0].text = common.Text.character_name[character_id];
-		m_Text[1].text = message;
+		m_Text[(int)TEXT.NAME].text = common.Text.character_name[character_id];
+		m_Text[(int)TEXT.MESSAGE].text = message;
 
 		// 演出開始
 		m_Active = true;
@@ -440,7 +440,7 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 	///<summary>シークレット演出判定</summary>
 	void CheckSercret(ref int text_num)
 	{
-		int percent = UnityEngine.Random.Range (1, 100);
+		int percent = UnityEngine.Random.Range (1, common.Value.max_percent);
 
 		//x%以上ならば演出しない
 		if (	(SingletonBase<GameManager>.instance.GetRuleFlag(GameManager.eRULE.SECRET) == false) 
@@ -489,7 +489,7 @@ public class MessageWindow : RectTransformBase, IPointerDownHandler
 		}
 
 		//生成フラグ全てリセット
-		int pattern_num = 7;
+		int pattern_num = (int)Message.MessageText.STATUS_PATTERN.NUM;
 		m_CreateCount = new int[pattern_num];
 		m_RecoveryCount = new int[pattern_num];
 		for(int i = 0; i < pattern_num; i++)

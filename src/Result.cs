@@ -149,17 +149,16 @@ public class Result : RectTransformBase
             m_ResultFrame[i].Reset();
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)IMAGE.NUM; i++)
         {
-            // Hardcoded to 3, which matches IMAGE.NUM.
             _button_prefab[i].color = common.Value.clear_color;
         }
-        Color text0 = _text_prefab[0].color;
-        Color text1 = _text_prefab[1].color;
+        Color text0 = _text_prefab[(int)TEXT.MESSAGE].color;
+        Color text1 = _text_prefab[(int)TEXT.TIME].color;
         text0.a = 0.0f;
         text1.a = 0.0f;
-        _text_prefab[0].color = text0;
-        _text_prefab[1].color = text1;
+        _text_prefab[(int)TEXT.MESSAGE].color = text0;
+        _text_prefab[(int)TEXT.TIME].color = text1;
 
         //回数
         for (int i = 0; i < common.Value.max_vital; i++)

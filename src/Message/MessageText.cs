@@ -503,7 +503,7 @@ namespace Message
 			// Each character owns a block of five consecutive portrait indices, one per
 			// FACE_PATTERN, starting at 75. For example, character_id 2 with PROUD (2) gives 75 +
 			// 10 + 2 = 87.
-			number = 75;
+			number = (int)Core.ResourcesCore.ResourcesTable.eResourcePath.MsResourcesHaruseStanDart;
 			// The product is a whole number for any int id, so the float cast only widens and
 			// truncates back without changing it. The block stride of 5 must equal
 			// FACE_PATTERN.NUM.
@@ -809,7 +809,7 @@ namespace Message
 		private static string CharacterText( int character,int id )
 		{
 			// Characters are expected to be 0 to 4, matching the five line arrays below.
-			if( character >= 5 ) { return string.Empty; };
+			if( character >= (int)common.Value.CHARACTER.NUM ) { return string.Empty; };
 		
 			string text = string.Empty;
 			
