@@ -149,20 +149,19 @@ public class Result : RectTransformBase
             m_ResultFrame[i].Reset();
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)IMAGE.NUM; i++)
         {
-            // Hardcoded to 3, which matches IMAGE.NUM.
             _button_prefab[i].color = common.Value.clear_color;
         }
-        Color text0 = _text_prefab[0].color;
-        Color text1 = _text_prefab[1].color;
+        Color text0 = _text_prefab[(int)TEXT.MESSAGE].color;
+        Color text1 = _text_prefab[(int)TEXT.TIME].color;
         text0.a = 0.0f;
         text1.a = 0.0f;
-        _text_prefab[0].color = text0;
-        _text_prefab[1].color = text1;
+        _text_prefab[(int)TEXT.MESSAGE].color = text0;
+        _text_prefab[(int)TEXT.TIME].color = text1;
 
         //回数
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             // Five life icons, matching the array size built in Start.
             m_VitalImage[i].Reset(common.Value.clear_color);
@@ -202,7 +201,7 @@ public class Result : RectTransformBase
         GameUIManager.instance.Reset();
 
         // Play count is capped at 30 and saved every time the result starts.
-        if (GameManager.instance.PLAY_COUNT < 30)
+        if (GameManager.instance.PLAY_COUNT < common.Value.sercret_game_num)
         {
             GameManager.instance.PLAY_COUNT++;
         }
@@ -253,7 +252,7 @@ public class Result : RectTransformBase
             }
             _text_prefab[(int)TEXT.MESSAGE].color = button_color;
             _text_prefab[(int)TEXT.TIME].color = btn_text_color;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < common.Value.max_vital; i++)
             {
                 m_VitalImage[i].SetColor(button_color);
             }
@@ -265,7 +264,7 @@ public class Result : RectTransformBase
         yield return new WaitForSeconds(_fade_interval);
 
         //苦肉対応。本当はスクリプトでやって欲しい
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             m_VitalImage[i].ANIMATION = true;
         }
@@ -353,8 +352,8 @@ public class Result : RectTransformBase
         }
 
         //回数
-        m_VitalImage = new Vital[5];
-        for (int i = 0; i < 5; i++)
+        m_VitalImage = new Vital[common.Value.max_vital];
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             m_VitalImage[i] = (Instantiate(_object_prefab[(int)OBJECT.VITAL]) as GameObject).GetComponent<Vital>();
             m_VitalImage[i].RECT.SetParent(transform);
@@ -403,7 +402,7 @@ public class Result : RectTransformBase
 
         if (m_Active == false) return;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < common.Value.max_vital; i++)
         {
             if (i < GameManager.instance.VITAL)
             {
@@ -419,7 +418,7 @@ public class Result : RectTransformBase
         }
 
         // Time wraps every 900 seconds; e.g. 1000 becomes 100.
-        int sec = (int)GameManager.instance.TIME % 900;
+        int sec = (int)GameManager.instance.TIME % common.Value.recovery_second;
         _text_prefab[(int)TEXT.TIME].text = common.Mathe.SettingTime(sec);
 
     }
