@@ -481,7 +481,7 @@ public class GameManager : SingletonBase<GameManager> {
 			m_PlayCount = 0;
 			m_MyPoint = 0;
 			//1,2,3優勝者の記録用//
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < max_player_num; i++)
 			{
 				m_Ranking[i] = 0;
 			}
@@ -527,7 +527,7 @@ public class GameManager : SingletonBase<GameManager> {
         writer.Write(m_LowestNumber);
 		writer.Write(m_PlayCount);
 		writer.Write(m_MyPoint);
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < max_player_num; i++)
 		{
 			writer.Write(m_Ranking[i]);
 		}
@@ -582,7 +582,7 @@ public class GameManager : SingletonBase<GameManager> {
             lowNum = reader.ReadInt32();
             playCount = reader.ReadInt32();
             point = reader.ReadInt32();
-            for(int i = 0; i < 4; i++)
+            for(int i = 0; i < max_player_num; i++)
             {
                 ranking[i] = reader.ReadInt32();
             }
@@ -607,7 +607,7 @@ public class GameManager : SingletonBase<GameManager> {
             writer.Write(lowNum);
             writer.Write(m_PlayCount);
             writer.Write(m_MyPoint);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_player_num; i++)
             {
                 writer.Write(ranking[i]);
             }
@@ -643,7 +643,7 @@ public class GameManager : SingletonBase<GameManager> {
             m_LowestNumber = reader.ReadInt32();
             m_PlayCount = reader.ReadInt32();
             m_MyPoint = reader.ReadInt32();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_player_num; i++)
             {
                 m_Ranking[i] = reader.ReadInt32();
             }

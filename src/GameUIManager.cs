@@ -579,7 +579,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
 			Resetpass();
 	        CardManager.instance.TrushCard();
 	        // Clears the pass marks for seats 1 to 3; ShowPass maps seat n to status n-1.
-	        for (int i = 1; i < 4; i++)
+	        for (int i = 1; i < Value.max_player_num; i++)
 	        {
 	            ShowPass(i, false);
 	        }
@@ -699,7 +699,7 @@ public class GameUIManager : SingletonBase<GameUIManager>
 	{
 		m_PassCount = 0;
 		m_SkipFlag = false;
-		m_NowPlayerNum = 4;
+		m_NowPlayerNum = Value.max_player_num;
 		
 		int max = (int)CommandButton.BUTTON_TYPE.NUM;
 		m_Button = new CommandButton[max];

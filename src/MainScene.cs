@@ -179,7 +179,7 @@ public class MainScene : SceneBase
         if (!turn)
         {
             m_TurnNumber++;
-            if (MainScene.m_TurnNumber >= 4)
+            if (MainScene.m_TurnNumber >= max_player_num)
             {
                 m_TurnNumber = 0;
             }
@@ -192,7 +192,7 @@ public class MainScene : SceneBase
             while (!m_Actiton[m_TurnNumber])
             {
                 m_TurnNumber++;
-                if (MainScene.m_TurnNumber >= 4)
+                if (MainScene.m_TurnNumber >= max_player_num)
                 {
                     m_TurnNumber = 0;
                 }
@@ -206,7 +206,7 @@ public class MainScene : SceneBase
             while (!m_Actiton[m_TurnNumber])
             {
                 m_TurnNumber++;
-                if (MainScene.m_TurnNumber >= 4)
+                if (MainScene.m_TurnNumber >= max_player_num)
                 {
                     m_TurnNumber = 0;
                 }
@@ -288,7 +288,7 @@ public class MainScene : SceneBase
                     while (m_Player[m_TurnNumber].PLAYER_INFO.rank != common.Value.RANK.DAIHINMIN)
                     {
                         m_TurnNumber++;
-                        if (m_TurnNumber >= 4)
+                        if (m_TurnNumber >= max_player_num)
                         {
                             m_TurnNumber = 0;
                         }
@@ -322,7 +322,7 @@ public class MainScene : SceneBase
                     {
                         MonoSingleton<SoundManager>.instance.PlaySE(SoundTable.eSE.CardSort);
                     }
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_player_num; i++)
                     {
                         SingletonBase<CardManager>.instance.CardMove(i);
                     }
@@ -345,7 +345,7 @@ public class MainScene : SceneBase
                         // In a rotated round, the UI slot for each computer seat is refreshed from
                         // save slot (seat - 1). Slot numbers are one less than seat numbers
                         // because seat 0 is the human.
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < max_player_num; i++)
                         {
                             if (i > 0)
                             {
@@ -438,7 +438,7 @@ public class MainScene : SceneBase
                     else
                     {
                         //CPUの交換処理
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < max_player_num; i++)
                         {
                             SettingTrade(m_Player[i].PLAYER_INFO.rank, true);
                         }
@@ -457,11 +457,11 @@ public class MainScene : SceneBase
                     // its row.
                     if (SingletonBase<GameManager>.instance.m_MoveCardNum >= m_max_trade_card_num)
                     {
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < max_player_num; i++)
                         {
                             SingletonBase<CardManager>.instance.SetCardState(i, Card.STATE.PUT);
                         }
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < max_player_num; i++)
                         {
                             SingletonBase<CardManager>.instance.CardMove(i);
                         }
@@ -478,7 +478,7 @@ public class MainScene : SceneBase
                 // trade.
                 if (SingletonBase<GameManager>.instance.m_MoveCardNum >= SingletonBase<GameManager>.instance.CARD_NUM)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_player_num; i++)
                     {
                         SingletonBase<CardManager>.instance.Sort(i, false);
                         SingletonBase<CardManager>.instance.SetCardState(i, Card.STATE.SORT);
@@ -502,7 +502,7 @@ public class MainScene : SceneBase
                     {
                         MonoSingleton<SoundManager>.instance.PlaySE(SoundTable.eSE.CardSort);
                     }
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_player_num; i++)
                     {
                         SingletonBase<CardManager>.instance.CardMove(i);
                     }
@@ -683,7 +683,7 @@ public class MainScene : SceneBase
 
                     // m_ClearPlayer is complete here, because the last seat was just written at
                     // index 3.
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_player_num; i++)
                     {
                         SingletonBase<GameManager>.instance.SetRanking(i, m_ClearPlayer[i]);
                     }
@@ -694,7 +694,7 @@ public class MainScene : SceneBase
                         SingletonBase<GameUIManager>.instance.SettingRank(m_TurnNumber - 1, (RANK)m_ClearOrder);
                     }
 
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_player_num; i++)
                     {
                         // Result rows are filled in reverse rank. For example, rank 0 goes to row
                         // 3 and rank 3 goes to row 0.
@@ -810,7 +810,7 @@ public class MainScene : SceneBase
     private void Load()
     {
         SetDataToPlayer(0, SingletonBase<GameManager>.instance.GetPlayerDate());
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < max_player_num; i++)
         {
             SetDataToPlayer(i, SingletonBase<GameManager>.instance.GetCharacterData(i - 1));
         }
@@ -834,7 +834,7 @@ public class MainScene : SceneBase
 
         SingletonBase<GameManager>.instance.SavePlayerData(m_Player[0]);
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < max_player_num; i++)
         {
             SingletonBase<GameManager>.instance.SaveCpuData(i - 1, m_Player[i]);
         }
@@ -1058,9 +1058,9 @@ public class MainScene : SceneBase
         m_TradeFlag = false;
         m_ClearOrder = 0;
         m_TurnNumber = 0;
-        // The table always has four seats. Several loops below use a literal 4 rather than
+        // The table always has four seats. Several loops below use max_player_num rather than
         // m_PlayerNum.
-        m_PlayerNum = 4;
+        m_PlayerNum = max_player_num;
         SingletonBase<GameUIManager>.instance.PLAYER_NUM = m_PlayerNum;
         m_ClearPlayer = new int[m_PlayerNum];
         m_Actiton = new bool[m_PlayerNum];
@@ -1113,7 +1113,7 @@ public class MainScene : SceneBase
 
         m_ResetWaitFlag = true;
         m_Frame = 0;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < max_player_num; i++)
         {
             m_Actiton[i] = true;
         }
@@ -1150,7 +1150,7 @@ public class MainScene : SceneBase
 
         GameObject gameObject = GameObject.Find("Canvas");
         SingletonBase<CardManager>.instance.SetParentsTransform(CardManager.PARENTS.CANVAS, gameObject.transform);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < max_player_num; i++)
         {
             m_Player[i] = (Instantiate(_player_prefab) as GameObject).GetComponent<Player>();
             m_Player[i].transform.SetParent(SingletonBase<CardManager>.instance.GetParentsTransform(CardManager.PARENTS.CANVAS));
@@ -1220,16 +1220,16 @@ public class MainScene : SceneBase
         //カードをアタッチ
         for (int i = 0; i < max; i++)
         {
-            next_player = i % 4;
-            // i / 4 is the card's slot within its owner's hand. For example, card 9 goes to seat 1
-            // at slot 2.
-            SingletonBase<CardManager>.instance.AddCard(card[i], next_player, -_table_position[next_player], i / 4, m_Player[next_player].PLAYER_INFO.cpu, m_Player[next_player].ROAT);
+            next_player = i % max_player_num;
+            // i / max_player_num is the card's slot within its owner's hand. For example, card 9 goes
+            // to seat 1 at slot 2.
+            SingletonBase<CardManager>.instance.AddCard(card[i], next_player, -_table_position[next_player], i / max_player_num, m_Player[next_player].PLAYER_INFO.cpu, m_Player[next_player].ROAT);
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < max_player_num; i++)
         {
             SingletonBase<CardManager>.instance.Sort(i, true);
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < max_player_num; i++)
         {
             SingletonBase<CardManager>.instance.CardMove(i);
         }
@@ -1258,7 +1258,7 @@ public class MainScene : SceneBase
                 SingletonBase<GameManager>.instance.SetCharacterData(second, next_player);
             }
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_player_num; i++)
             {
                 if (i > 0)
                 {
@@ -1269,7 +1269,7 @@ public class MainScene : SceneBase
         //ローテーションする場合//
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_player_num; i++)
             {
                 if (i > 0)
                 {
@@ -1357,7 +1357,7 @@ public class MainScene : SceneBase
         // The human's own trade uses the chosen cards. The other three ranks trade automatically.
         SettingTrade(m_Player[0].PLAYER_INFO.rank, false);
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < max_player_num; i++)
         {
             SettingTrade(m_Player[i].PLAYER_INFO.rank, true);
         }

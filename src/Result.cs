@@ -144,7 +144,7 @@ public class Result : RectTransformBase
         // Only y comes from _start_position; the panel slides from there to zero in Animation.
         m_Rect.localPosition = new Vector3(0.0f, _start_position.y, 0.0f);
         //プレイヤーと敵のリザルト物の初期化
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < common.Value.max_player_num; i++)
         {
             m_ResultFrame[i].Reset();
         }
@@ -176,7 +176,7 @@ public class Result : RectTransformBase
         // Runs before the frames are shown so the game frame is hidden during the results.
         GameUIManager.instance.ChangeGameFrame(false);
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < common.Value.max_player_num; i++)
         {
             m_ResultFrame[i].SetActiveFlag(true);
         }
@@ -223,7 +223,7 @@ public class Result : RectTransformBase
 
         GameUIManager.instance.SetUIActive(false);
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < common.Value.max_player_num; i++)
         {
             StartCoroutine(m_ResultFrame[i].AnimationStart());
         }
@@ -329,7 +329,7 @@ public class Result : RectTransformBase
         m_MoveFlag = false;
         m_ButtonPushFlag = false;
 
-        int player_num = 4;
+        int player_num = common.Value.max_player_num;
         m_ResultFrame = new ResultFrame[player_num];
         // x comes from _start_position, y is half this image's height, so frames start at the
         // panel's top edge.
